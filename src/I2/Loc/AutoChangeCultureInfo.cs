@@ -1,0 +1,19 @@
+using UnityEngine;
+
+namespace I2.Loc
+{
+    public class AutoChangeCultureInfo : MonoBehaviour
+    {
+        public AutoChangeCultureInfo()
+        {
+        }
+
+        /// <summary>
+        /// Culture changes follow the language only once this component has started.
+        /// </summary>
+        public void Start()
+        {
+            LocalizationManager.EnableChangingCultureInfo(true);
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace I2.Loc
+{
+    [AddComponentMenu("I2/Localization/SetLanguage")]
+    public class SetLanguage : MonoBehaviour
+    {
+        public string _Language;
+
+        public SetLanguage()
+        {
+        }
+
+        void OnClick()
+        {
+            ApplyLanguage();
+        }
+
+        public void ApplyLanguage()
+        {
+            // Switches only when the language exists; otherwise CurrentLanguage stays unchanged.
+            if (LocalizationManager.HasLanguage(_Language, true, true, true))
+                LocalizationManager.CurrentLanguage = _Language;
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+
+[RequireComponent(typeof(Image))]
+public class ImageFromServer : MonoBehaviour
+{
+	private void Start()
+	{
+		OnRemoteSettingsUpdated();
+		RemoteSettings.Updated += OnRemoteSettingsUpdated;
+	}
+	
+	private void OnRemoteSettingsUpdated()
+	{
+		string imageName = RemoteSettings.GetString("varMessageImage");
+
+		if (string.IsNullOrEmpty(imageName) == false &&
+			imageName.StartsWith("http", StringComparison.Ordinal) == false)
+		{
+			string path = "ServerMessageImages/" + imageName;
+			showImage(path);
+		}
+	}
+
+	private void showImage(string path)
+	{
+		var image = Resources.Load<Sprite>(path);
+
+		if (image != null)
+		{
+			GetComponent<Image>().sprite = image;
+		}
+		else
+		{
+			Debug.LogError("Server message image not found: " + path);
+		}
+	}
+}

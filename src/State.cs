@@ -1,0 +1,24 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Base for the application screens; OnStateComplete carries the next screen to show.
+/// </summary>
+public abstract class State : MonoBehaviour
+{
+    public Action<ApplicationState> OnStateComplete;
+
+    public virtual void Activate()
+    {
+        gameObject.SetActive(true);
+    }
+
+    /// <summary>
+    /// Sets the object active rather than inactive, so deactivated screens stay visible unless a
+    /// subclass hides them.
+    /// </summary>
+    public virtual void Deactivate()
+    {
+        gameObject.SetActive(true);
+    }
+}
