@@ -160,7 +160,7 @@ public class GameLoopManager
 
     private void HandleGameOverLootClicked()
     {
-        Debug.Log("implement me");
+        EndGameLoop(ApplicationState.Loot);
     }
 
     private void HandleGameoverRestartClicked()

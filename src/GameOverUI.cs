@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Stores;
 using System;
-using Stores.Backend;
 
 /// <summary>
 /// Game-over canvas that owns the restart buttons, the premium button and the gold bar panel, and

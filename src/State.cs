@@ -13,12 +13,8 @@ public abstract class State : MonoBehaviour
         gameObject.SetActive(true);
     }
 
-    /// <summary>
-    /// Sets the object active rather than inactive, so deactivated screens stay visible unless a
-    /// subclass hides them.
-    /// </summary>
     public virtual void Deactivate()
     {
-        gameObject.SetActive(true);
+        gameObject.SetActive(false);
     }
 }

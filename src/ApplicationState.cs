@@ -1,0 +1,1 @@
+public enum ApplicationState { Splash, Gameplay, Loot, Customize, GiftLoot }

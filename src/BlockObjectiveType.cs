@@ -1,0 +1,1 @@
+public enum BlockObjectiveType { None, Red, Blue, Green, Yellow, Breakable }

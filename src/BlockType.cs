@@ -1,0 +1,1 @@
+public enum BlockType { Solid, Breakable, Gate, Coin }

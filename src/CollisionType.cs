@@ -1,0 +1,1 @@
+public enum CollisionType { Front, Side, DeathFront, DeathSide, DeathSqueeze }

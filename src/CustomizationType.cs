@@ -1,0 +1,1 @@
+public enum CustomizationType { Helmet, HelmetAttachment, Eyes, Nose, Mouth }

@@ -1,0 +1,1 @@
+public enum GameLoopState { NotGameLoop, Titlescreen, Intro, IntroTutorial, Gameplay, Paused, Outro, OutroTutorial, GameOver }

@@ -1,0 +1,36 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Waits its duration after the loop enters Intro, then completes from its own Update.
+/// </summary>
+public class IntroState : MonoBehaviour
+{
+    [SerializeField] private float _duration = 1f;
+
+    public Action OnStateComplete;
+
+    private bool _running;
+    private float _timeLeft;
+
+    internal void Init(GameLoopManager pLoopMan)
+    {
+        pLoopMan.OnChangedState += HandleChangedState;
+    }
+
+    void HandleChangedState(GameLoopState pPrevState, GameLoopState pNewState)
+    {
+        // Only starts the wait: completing inside this call would change state within a state change.
+        _running = pNewState == GameLoopState.Intro;
+        _timeLeft = _duration;
+    }
+
+    void Update()
+    {
+        if (!_running) { return; }
+        _timeLeft -= Time.deltaTime;
+        if (_timeLeft > 0f) { return; }
+        _running = false;
+        if (OnStateComplete != null) { OnStateComplete.Invoke(); }
+    }
+}

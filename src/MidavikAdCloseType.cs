@@ -1,0 +1,1 @@
+public enum MidavikAdCloseType { Close, OpenPremium, OpenPushNotifications, RateApp }

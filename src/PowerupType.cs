@@ -1,0 +1,1 @@
+public enum PowerupType { None, Shield, Slowmotion, Big }

@@ -1,0 +1,1 @@
+public enum PurchaseResult { None, Purchased, Failed }

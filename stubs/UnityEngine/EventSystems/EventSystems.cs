@@ -1,0 +1,12 @@
+// Stand-in for UnityEngine.EventSystems: the pointer handler interfaces and their event data.
+namespace UnityEngine.EventSystems
+{
+    public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IDragHandler { void OnDrag(PointerEventData eventData); }
+    public interface IEndDragHandler { void OnEndDrag(PointerEventData eventData); }
+
+    public class PointerEventData
+    {
+        public Vector2 delta { get; set; }
+    }
+}

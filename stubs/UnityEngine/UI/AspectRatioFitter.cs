@@ -1,0 +1,10 @@
+// Stand-in for UnityEngine.UI.AspectRatioFitter (holds its settings; no layout).
+namespace UnityEngine.UI
+{
+    public class AspectRatioFitter : MonoBehaviour
+    {
+        public enum AspectMode { None, WidthControlsHeight, HeightControlsWidth, FitInParent, EnvelopeParent }
+        public AspectMode aspectMode;
+        public float aspectRatio = 1f;
+    }
+}

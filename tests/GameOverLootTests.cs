@@ -1,0 +1,172 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class GameOverLootTests
+{
+    private readonly AllCustomizationItems _all = ScriptableObject.CreateInstance<AllCustomizationItems>();
+    private readonly GoldbarLootConfig _loot = ScriptableObject.CreateInstance<GoldbarLootConfig>();
+    private readonly List<CharacterCustomizationItem> _helmets = new();
+    private GameData _data;
+    private AssetsData A => _data.AssetsData;
+
+    public GameOverLootTests()
+    {
+        StubEngine.ResetWorld();
+        for (int i = 0; i < 4; i++) _helmets.Add(Item(CustomizationType.Helmet, i));
+        _all.AllHelmets = Catalogue(_helmets.ToArray());
+        _all.AllHelmetAttachments = _all.AllEyes = _all.AllNoses = Catalogue();
+        _all.AllMouths = Catalogue(Item(CustomizationType.Mouth, 0));
+        _loot.AllItems = _all;
+        _loot.Segments = new() { new() { GoldbarValue = 100, Items = _helmets, PremiumItems = _all.AllMouths.Entries, PremiumChance = 0 } };
+        _data = new GameData(_all);
+    }
+
+    private static CharacterCustomizationItem Item(CustomizationType pType, int pId)
+    {
+        CharacterCustomizationItem item = new GameObject().AddComponent<CharacterCustomizationItem>();
+        item.Type = pType;
+        item.Id = pId;
+        return item;
+    }
+
+    private static CharacterCustomizationItems Catalogue(params CharacterCustomizationItem[] pItems)
+    {
+        CharacterCustomizationItems items = ScriptableObject.CreateInstance<CharacterCustomizationItems>();
+        items.Entries = new(pItems);
+        return items;
+    }
+
+    private static Button[] Buttons(int pCount) => Array.ConvertAll(new int[pCount], i => Make<Button>());
+
+    // A component whose empty object references get fresh objects, as its scene would hold them.
+    private static T Make<T>() where T : Component => (T)Make(typeof(T));
+
+    private static Component Make(Type pType)
+    {
+        GameObject go = new GameObject();
+        go.SetActive(false);
+        Component component = go.AddComponent(pType);
+        for (Type type = pType; type.Assembly == typeof(GameData).Assembly; type = type.BaseType)
+        {
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                Type t = field.FieldType;
+                if (field.GetValue(component) != null) continue;
+                if (t == typeof(GameObject)) field.SetValue(component, new GameObject());
+                else if (t == typeof(Transform)) field.SetValue(component, new GameObject().transform);
+                else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && field.GetCustomAttribute<SerializeField>() != null) field.SetValue(component, Make(t));
+            }
+        }
+        go.SetActive(true);
+        return component;
+    }
+
+    private GameLoopManager GameOverRig(out GameOverUI pUI)
+    {
+        GameObject engine = new GameObject();
+        engine.SetActive(false);
+        GameOverState state = Make<GameOverState>();
+        GameLoopManager loop = new GameLoopManager(engine.AddComponent<GameEngine>(), null, null, null, null, state);
+        pUI = Make<GameOverUI>();
+        Make<ClearedLevelPanel>();
+        Make<NextLevelObjectivesPanel>();
+        Wiring.Set(pUI.GoldbarPanel, "_goldbarLootConfig", _loot);
+        Wiring.Set(state, "_lootConfig", _loot);
+        LevelConfigScriptableObject levels = ScriptableObject.CreateInstance<LevelConfigScriptableObject>();
+        levels.Levels = new(); // no objectives panel
+        Wiring.Set(state, "_levelConfig", levels);
+        state.Init(loop, _data, new LevelManager(loop, _data, null, null, null), null);
+        StubEngine.Step(0.1f);
+        return loop;
+    }
+
+    [Fact]
+    public void GameOverFillsTheBarFromTheBankAndLootEmptiesIt()
+    {
+        A.SetCoins(50);
+        A.SetGoldbarAmount(30);
+        GameLoopManager loop = GameOverRig(out GameOverUI ui);
+
+        loop.OnChangedState(GameLoopState.OutroTutorial, GameLoopState.GameOver);
+        Assert.Equal(0, A.GetCoins());
+        Assert.Equal(80, A.GetGoldbarAmount());
+
+        loop.OnChangedState(GameLoopState.GameOver, GameLoopState.NotGameLoop);
+        A.AddCoins(40);
+        loop.OnChangedState(GameLoopState.OutroTutorial, GameLoopState.GameOver);
+        Assert.Equal(20, A.GetCoins());
+        Assert.Equal(100, A.GetGoldbarAmount());
+
+        for (int i = 0; i < 30; i++) StubEngine.Step(0.1f);
+        Wiring.Get<LootboxButton>(ui.GoldbarPanel, "_lootButton").GetComponent<Button>().onClick.Invoke();
+        Assert.Equal(0, A.GetGoldbarAmount());
+        Assert.Equal(1, A.GetGoldLevel());
+        Assert.Equal(3, A.GetCurrentLootBoxes().Count);
+    }
+
+    [Fact]
+    public void WithTooFewUnownedItemsNoLootIsOfferedAndTheBankIsKept()
+    {
+        A.UnlockItem(_helmets[0]);
+        A.UnlockItem(_helmets[1]);
+        A.SetCoins(50);
+        GameLoopManager loop = GameOverRig(out GameOverUI ui);
+
+        loop.OnChangedState(GameLoopState.OutroTutorial, GameLoopState.GameOver);
+
+        Assert.Equal(50, A.GetCoins());
+        Assert.True(Wiring.Get<GameObject>(ui.GoldbarPanel, "_noLootContainer").activeSelf);
+    }
+
+    [Fact]
+    public void ALootVisitUnlocksOnlyTheOpenedBox()
+    {
+        A.SetCurrentLootBoxes(_helmets.GetRange(0, 3));
+        CoinLootScene scene = Make<CoinLootScene>();
+        Button[] boxes = Buttons(3);
+        Wiring.Set(scene, "_boxButtons", boxes);
+        Wiring.Set(scene, "_premiumMarks", new[] { new GameObject(), new GameObject(), new GameObject() });
+        CoinLootState state = Make<CoinLootState>();
+        Wiring.Set(state, "_lootConfig", _loot);
+        Wiring.Set(state, "_lootScene", scene);
+        ApplicationState? next = null;
+        state.Init(_data);
+        state.OnStateComplete += s => next = s;
+        state.Activate();
+        StubEngine.Step(0.1f);
+
+        boxes[1].onClick.Invoke();
+        boxes[2].onClick.Invoke();
+        Wiring.Get<Button>(scene, "_continueButton").onClick.Invoke();
+
+        Assert.Equal(new[] { A.GetHighlightedItem() }, A.GetUnlockedItems());
+        Assert.False(A.HasDueLootBoxes());
+        Assert.Equal(ApplicationState.Customize, next);
+    }
+
+    private int SavedHelmet() => new GameData(_all).SetData.GetActiveSet().GetItem(CustomizationType.Helmet).Id;
+
+    [Fact]
+    public void TheCustomizeStepSkipsLockedItemsAndSavesTheActiveSet()
+    {
+        A.UnlockItem(_helmets[0]);
+        A.UnlockItem(_helmets[2]);
+        CharacterCustomizationSet set = new();
+        set.SetItem(_helmets[0]);
+        _data.SetData.StoreSet(set);
+        _data.SetData.SetActiveSet(0);
+        CustomizeUI ui = Make<CustomizeUI>();
+        Button[] types = Buttons(5); // in CustomizationType order, Helmet first
+        Wiring.Set(ui, "_typeButtons", types);
+        ui.Init(_data, null);
+
+        types[0].onClick.Invoke();
+        Assert.Equal(2, SavedHelmet());
+        types[0].onClick.Invoke();
+        Assert.Equal(0, SavedHelmet());
+    }
+}

@@ -1,0 +1,124 @@
+using System;
+using System.Reflection;
+using I2.Loc;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class ShellTests
+{
+    public ShellTests()
+    {
+        StubEngine.ResetWorld();
+    }
+
+    // A game component with a new object behind each serialized reference (empty lists), as a scene holds.
+    private static Component Build(Type pType)
+    {
+        Component c = new GameObject(pType.Name).AddComponent(pType);
+        for (Type t = pType; pType.Assembly == typeof(CanvasUI).Assembly && t != typeof(MonoBehaviour); t = t.BaseType)
+            foreach (FieldInfo f in t.GetFields(BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+                if (f.IsDefined(typeof(SerializeField)) && typeof(Component).IsAssignableFrom(f.FieldType)) Wiring.Set(c, f.Name, Build(f.FieldType));
+                else if (f.IsDefined(typeof(SerializeField)) && f.FieldType.IsGenericType) Wiring.Set(c, f.Name, Activator.CreateInstance(f.FieldType));
+        StubEngine.Step(0.02f);
+        return c;
+    }
+
+    private static void Frames(float pSeconds)
+    {
+        for (int i = 0; i < 10; i++) StubEngine.Step(pSeconds / 10);
+    }
+
+    // TestCatalogue's items, each with the unlock code type+id (e.g. Mouth2).
+    private static GameData Data()
+    {
+        AllCustomizationItems all = TestCatalogue.All();
+        foreach (var items in new[] { all.AllHelmets, all.AllHelmetAttachments, all.AllEyes, all.AllNoses, all.AllMouths })
+            foreach (CharacterCustomizationItem item in items.Entries) item.UnlockCode = item.Type.ToString() + item.Id;
+        return new GameData(all);
+    }
+
+    [Fact]
+    public void MenuTweenerInOutAndSnap()
+    {
+        var menu = (MenuTweener)Build(typeof(MenuTweener));
+        menu.SnapOut();
+        Assert.False(menu.gameObject.activeSelf);
+        Assert.Equal(0f, menu.transform.localScale.x);
+        menu.TweenIn();
+        Frames(0.5f);
+        Assert.True(menu.gameObject.activeSelf);
+        Assert.Equal(1f, menu.transform.localScale.x, 3);
+        bool done = false;
+        menu.TweenOut(false, () => done = true);
+        Frames(0.5f);
+        Assert.True(done);
+        Assert.False(menu.gameObject.activeSelf);
+
+        Time.timeScale = 0;
+        menu.TweenIn();
+        Frames(0.5f);
+        Assert.Equal(0f, menu.transform.localScale.x, 3);
+        menu.TweenIn(true);
+        Frames(0.5f);
+        Assert.Equal(1f, menu.transform.localScale.x, 3);
+        menu.TweenOut(true);
+        Frames(0.5f);
+        Assert.False(menu.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void LogoCountsOnlyTwoQuickTaps()
+    {
+        var splash = (SplashUI)Build(typeof(SplashUI));
+        int twice = 0;
+        splash.OnLogoClickedTwice += () => twice++;
+        Button logo = Wiring.Get<Button>(splash, "_logoButton");
+        logo.onClick.Invoke();
+        StubEngine.Step(0.2f);
+        logo.onClick.Invoke();
+        Assert.Equal(1, twice);
+        StubEngine.Step(1f);
+        logo.onClick.Invoke();
+        StubEngine.Step(1f);
+        logo.onClick.Invoke();
+        Assert.Equal(1, twice);
+    }
+
+    [Fact]
+    public void UnlockCodeQueuesAnUnownedItem()
+    {
+        GameData data = Data();
+        data.AssetsData.UnlockItem(data.AllItems.AllHelmets.Entries[0]);
+        var settings = (SettingsUI)Build(typeof(SettingsUI));
+        settings.Init(new PukkIAP(data), data);
+        Text said = Wiring.Get<Text>(settings, "_codeText");
+        foreach (var (code, term) in new[] { ("MOUTH2", "settings.code.accepted"), ("nope", "settings.code.unknown"), ("helmet1", "settings.code.owned") })
+        {
+            Wiring.Get<InputField>(settings, "_codeField").text = code;
+            Wiring.Get<Button>(settings, "_codeButton").onClick.Invoke();
+            Assert.Equal(ScriptLocalization.Get(term), said.text);
+        }
+        Assert.Same(data.AllItems.AllMouths.Entries[1], Assert.Single(data.GiftData.GetAllUnopenedGifts()));
+    }
+
+    [Fact]
+    public void UnpaidPremiumPurchaseShowsTheFailure()
+    {
+        GameData data = Data();
+        data.ApplicationData.SetPaymentModel(PaymentModel.Ads);
+        var popup = (PremiumPopUpUI)Build(typeof(PremiumPopUpUI));
+        Wiring.Get<ImageCarousel>(popup, "_carousel").gameObject.SetActive(false);
+        popup.Init(new PukkIAP(data));
+        bool closed = false;
+        popup.OnClosed += () => closed = true;
+        Frames(0.1f);
+        popup.Show(PremiumPopUpUI.PremiumType.PukkSaves);
+        Wiring.Get<Button>(popup, "_buyButton").onClick.Invoke();
+        Frames(0.1f);
+        Assert.Equal(ScriptLocalization.Get("premium.purchase.failed"), Wiring.Get<Text>(popup, "_failureText").text);
+        Assert.False(closed);
+        Assert.True(popup.GetComponent<Canvas>().enabled);
+        Assert.Equal(PaymentModel.Ads, data.ApplicationData.GetPaymentModel());
+    }
+}
