@@ -19,6 +19,7 @@ public class LevelBuilder : MonoBehaviour
 
     private List<Row> _activeRows = new List<Row>();
     private GameData _gameData;
+    private GameLoopManager _loopMan;
     private int _level;
     private bool _pendingGate;
 
@@ -27,6 +28,7 @@ public class LevelBuilder : MonoBehaviour
     internal void Init(GameLoopManager pLoopMan, LevelManager pLevelManager, GameData pGameData)
     {
         _gameData = pGameData;
+        _loopMan = pLoopMan;
 
         // Subscribed before the walls, so the clear at Intro runs before they are laid again.
         pLoopMan.OnChangedState += HandleChangedState;
@@ -65,13 +67,13 @@ public class LevelBuilder : MonoBehaviour
     }
 
     /// <summary>
-    /// The next row built is a gate; with no rows yet (session start, after the tutorial) building
-    /// starts now.
+    /// The next row built is a gate; with no rows yet (after the tutorial) building starts now. At
+    /// Intro the level is set before this builder clears, so the clear builds the rows.
     /// </summary>
     void QueueGate()
     {
         _pendingGate = true;
-        if (_activeRows.Count == 0) { FillRows(); }
+        if (_activeRows.Count == 0 && _loopMan.CurrentState != GameLoopState.Intro) { FillRows(); }
     }
 
     /// <summary>

@@ -42,7 +42,7 @@ public class GameOverLootTests
 
     private static Button[] Buttons(int pCount) => Array.ConvertAll(new int[pCount], i => Make<Button>());
 
-    // A component whose empty object references get fresh objects, as its scene would hold them.
+    // Empty object references get fresh objects, as a scene would hold them.
     private static T Make<T>() where T : Component => (T)Make(typeof(T));
 
     private static Component Make(Type pType)
@@ -109,7 +109,7 @@ public class GameOverLootTests
     }
 
     [Fact]
-    public void WithTooFewUnownedItemsNoLootIsOfferedAndTheBankIsKept()
+    public void TooFewUnownedItemsGiveNoLootAndKeepTheBank()
     {
         A.UnlockItem(_helmets[0]);
         A.UnlockItem(_helmets[1]);
@@ -129,7 +129,7 @@ public class GameOverLootTests
         CoinLootScene scene = Make<CoinLootScene>();
         Button[] boxes = Buttons(3);
         Wiring.Set(scene, "_boxButtons", boxes);
-        Wiring.Set(scene, "_premiumMarks", new[] { new GameObject(), new GameObject(), new GameObject() });
+        Wiring.Set(scene, "_premiumMarks", Array.ConvertAll(boxes, b => new GameObject()));
         CoinLootState state = Make<CoinLootState>();
         Wiring.Set(state, "_lootConfig", _loot);
         Wiring.Set(state, "_lootScene", scene);
@@ -160,7 +160,7 @@ public class GameOverLootTests
         _data.SetData.StoreSet(set);
         _data.SetData.SetActiveSet(0);
         CustomizeUI ui = Make<CustomizeUI>();
-        Button[] types = Buttons(5); // in CustomizationType order, Helmet first
+        Button[] types = Buttons(5); // Helmet first
         Wiring.Set(ui, "_typeButtons", types);
         ui.Init(_data, null);
 

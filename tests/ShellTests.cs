@@ -20,7 +20,13 @@ public class ShellTests
             foreach (FieldInfo f in t.GetFields(BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
                 if (f.IsDefined(typeof(SerializeField)) && typeof(Component).IsAssignableFrom(f.FieldType)) Wiring.Set(c, f.Name, Build(f.FieldType));
                 else if (f.IsDefined(typeof(SerializeField)) && f.FieldType.IsGenericType) Wiring.Set(c, f.Name, Activator.CreateInstance(f.FieldType));
-        StubEngine.Step(0.02f);
+        return c;
+    }
+
+    private static T Make<T>() where T : Component
+    {
+        var c = (T)Build(typeof(T));
+        StubEngine.Step(0.02f); // runs Start
         return c;
     }
 
@@ -41,7 +47,7 @@ public class ShellTests
     [Fact]
     public void MenuTweenerInOutAndSnap()
     {
-        var menu = (MenuTweener)Build(typeof(MenuTweener));
+        var menu = Make<MenuTweener>();
         menu.SnapOut();
         Assert.False(menu.gameObject.activeSelf);
         Assert.Equal(0f, menu.transform.localScale.x);
@@ -70,7 +76,7 @@ public class ShellTests
     [Fact]
     public void LogoCountsOnlyTwoQuickTaps()
     {
-        var splash = (SplashUI)Build(typeof(SplashUI));
+        var splash = Make<SplashUI>();
         int twice = 0;
         splash.OnLogoClickedTwice += () => twice++;
         Button logo = Wiring.Get<Button>(splash, "_logoButton");
@@ -90,7 +96,7 @@ public class ShellTests
     {
         GameData data = Data();
         data.AssetsData.UnlockItem(data.AllItems.AllHelmets.Entries[0]);
-        var settings = (SettingsUI)Build(typeof(SettingsUI));
+        var settings = Make<SettingsUI>();
         settings.Init(new PukkIAP(data), data);
         Text said = Wiring.Get<Text>(settings, "_codeText");
         foreach (var (code, term) in new[] { ("MOUTH2", "settings.code.accepted"), ("nope", "settings.code.unknown"), ("helmet1", "settings.code.owned") })
@@ -107,7 +113,7 @@ public class ShellTests
     {
         GameData data = Data();
         data.ApplicationData.SetPaymentModel(PaymentModel.Ads);
-        var popup = (PremiumPopUpUI)Build(typeof(PremiumPopUpUI));
+        var popup = Make<PremiumPopUpUI>();
         Wiring.Get<ImageCarousel>(popup, "_carousel").gameObject.SetActive(false);
         popup.Init(new PukkIAP(data));
         bool closed = false;
