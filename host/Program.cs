@@ -30,12 +30,7 @@ public static class Program
         }
         Directory.CreateDirectory(dataDir);
         Application.persistentDataPath = Path.GetFullPath(dataDir);
-        GameScene.Build();
-        if (remoteFile != null)
-        {
-            RemoteSettings.LoadJson(File.ReadAllText(remoteFile));
-        }
-        Wait(1f);
+        Start(remoteFile != null ? File.ReadAllText(remoteFile) : null);
         Console.WriteLine("Ready. Commands: click NAME, drag NAME DX, type NAME TEXT, key escape, wait SECONDS, background on|off, network off|on, show, quit");
         string line;
         while ((line = Console.ReadLine()) != null)
@@ -58,6 +53,21 @@ public static class Program
         }
         PlayerPrefs.Save();
         return 0;
+    }
+
+    /// <summary>
+    /// Builds the scene and runs its first second; the remote settings arrive after the first
+    /// frame, as a finished fetch would.
+    /// </summary>
+    public static void Start(string pRemoteJson)
+    {
+        GameScene.Build();
+        StubEngine.Step(FrameTime);
+        if (pRemoteJson != null)
+        {
+            RemoteSettings.LoadJson(pRemoteJson);
+        }
+        Wait(1f);
     }
 
     public static void Wait(float pSeconds)

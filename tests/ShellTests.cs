@@ -115,6 +115,8 @@ public class ShellTests
         data.ApplicationData.SetPaymentModel(PaymentModel.Ads);
         var popup = Make<PremiumPopUpUI>();
         Wiring.Get<ImageCarousel>(popup, "_carousel").gameObject.SetActive(false);
+        // PukkIAP keeps the store in a static; an old one would answer an older PukkIAP.
+        typeof(PukkIAP).GetField("m_StoreController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         popup.Init(new PukkIAP(data));
         bool closed = false;
         popup.OnClosed += () => closed = true;

@@ -1,0 +1,188 @@
+using DarkTonic.MasterAudio;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Jobs 1 to 8 of the start issue, played through the host's commands.
+/// </summary>
+public class StartJobTests : HostSession
+{
+    static bool WaitFor(string pText)
+    {
+        for (int i = 0; i < 120 && !Screen.Contains(pText); i++)
+        {
+            Do("wait 1");
+        }
+        return Screen.Contains(pText);
+    }
+
+    static string Message(int pId, string pType, string pData, bool pAlwaysShow)
+    {
+        return "{\"varMessageId\": " + pId + ", \"varMessageType\": \"" + pType + "\", \"varMessageData\": \"" + pData
+            + "\", \"varMessageImage\": \"blank\", \"varMessageAlwaysShow\": " + (pAlwaysShow ? "true" : "false") + "}";
+    }
+
+    [Fact]
+    public void LaunchUnlocksDefaultsOnceThenPremiumItemsAndDueLoot()
+    {
+        UseNewDataDir();
+        Launch();
+        Assert.Null(GameObject.Find("LoadScreen"));
+        Assert.Contains("[SplashScreen]", Screen);
+        Assert.Single(Data.SetData.GetSets());
+        Assert.True(Data.AssetsData.IsItemUnlocked(Data.AssetsData.GetItem(CustomizationType.Eyes, 2)));
+        Data.ApplicationData.SetPaymentModel(PaymentModel.Premium);
+        Data.AssetsData.SetCurrentLootBoxes(new System.Collections.Generic.List<CharacterCustomizationItem> {
+            Data.AssetsData.GetItem(CustomizationType.Helmet, 2), Data.AssetsData.GetItem(CustomizationType.Helmet, 3),
+            Data.AssetsData.GetItem(CustomizationType.Nose, 2) });
+
+        Relaunch();
+
+        Assert.Contains("[LootScreen]", Screen);
+        Assert.DoesNotContain("[SplashScreen]", Screen);
+        Assert.Single(Data.SetData.GetSets());
+        Assert.True(Data.AssetsData.IsItemUnlocked(Data.AssetsData.GetItem(CustomizationType.Helmet, 67)));
+        Assert.True(Data.AssetsData.IsItemUnlocked(Data.AssetsData.GetItem(CustomizationType.Mouth, 47)));
+    }
+
+    [Fact]
+    public void TitleOpensRoundCustomizeAndTheLogoGiftOnlyWhileLocked()
+    {
+        Launch();
+        Do("click SplashLogo", "click SplashLogo");
+        Assert.Contains("[GiftScreen]", Screen);
+        Do("click GiftBox");
+        Assert.Contains("Helmet_93", Screen);
+        Do("click GiftContinue");
+        Assert.Contains("[CustomizeScreen]", Screen);
+        Do("click CustomizeBack", "click SplashLogo", "click SplashLogo");
+        Assert.Contains("[SplashScreen]", Screen);
+        Do("click SplashCustomize");
+        Assert.Contains("[CustomizeScreen]", Screen);
+        Do("click CustomizeBack", "click SplashStart", "wait 2");
+        Assert.Contains("[InputScreen]", Screen);
+    }
+
+    [Fact]
+    public void ServerMessagesShowOncePerIdUnlessAlwaysShown()
+    {
+        UseNewDataDir();
+        Launch(Message(1, "url", "https://example.org/news", false));
+        Assert.Contains("[ServerMessageScreen]", Screen);
+        Assert.Equal("blank", Object.FindObjectOfType<ImageFromServer>().GetComponent<UnityEngine.UI.Image>().sprite.name);
+        Do("click MessageAction");
+        Assert.Equal("https://example.org/news", Application.LastOpenedUrl);
+        Assert.DoesNotContain("[ServerMessageScreen]", Screen);
+
+        Relaunch(Message(1, "url", "https://example.org/news", false));
+        Assert.DoesNotContain("[ServerMessageScreen]", Screen);
+        Relaunch(Message(1, "information", "", true));
+        Do("click MessageClose");
+        Assert.DoesNotContain("[ServerMessageScreen]", Screen);
+        Relaunch(Message(2, "nothing", "", false));
+        Assert.DoesNotContain("[ServerMessageScreen]", Screen);
+
+        Relaunch(Message(3, "gift", "helmet:4", false));
+        Assert.Contains("text GiftCount: 1", Screen);
+        Do("click MessageAction", "click GiftBox");
+        Assert.Contains("Helmet_4", Screen);
+    }
+
+    [Fact]
+    public void ARoundEndsOnAHeadOnSolidHitAndTeachesTheOutroOnce()
+    {
+        Launch();
+        Data.LevelData.SetFirstTutorialComplete();
+        Block lastBlock = null;
+        CollisionType lastType = CollisionType.Front;
+        Do("click SplashStart", "wait 2");
+        Object.FindObjectOfType<GameEngine>().OnCollision += (pBlock, pType) => { lastBlock = pBlock; lastType = pType; };
+        Assert.Equal("MusicGameplay", MasterAudio.CurrentPlaylist);
+        Transform row = Object.FindObjectOfType<LevelBuilder>().ActiveRows[0].transform;
+        float z = row.position.z;
+        float speed = Object.FindObjectOfType<GameEngine>().CurrentSpeed.y;
+        Do("click SpeedButton");
+        Assert.True(Object.FindObjectOfType<GameEngine>().CurrentSpeed.y > speed);
+        Do("wait 0.5");
+        Assert.True(row.position.z < z);
+
+        Assert.True(WaitFor("button OutroTutorialContinue"));
+        Assert.Equal(BlockType.Solid, lastBlock.BlockType);
+        Assert.Equal(CollisionType.DeathFront, lastType);
+        Do("click OutroTutorialContinue", "wait 1");
+        Assert.Contains("[GameOverScreen]", Screen);
+
+        Do("click GameOverRestart");
+        Assert.True(WaitFor("[GameOverScreen]"));
+        Assert.DoesNotContain("OutroTutorialContinue", Screen);
+    }
+
+    [Fact]
+    public void FirstPlayTeachesTheSpeedBoostThenStartsLevelZero()
+    {
+        Launch();
+        Do("click SplashStart", "wait 2");
+        Assert.NotNull(GameObject.Find("TutorialPointer"));
+        Assert.Contains("IntroTutorialText", Screen);
+        Do("click SpeedButton", "click SpeedButton", "click SpeedButton", "wait 1");
+        Assert.Contains("Tutorial complete!", Screen);
+        Assert.Contains("LevelNumber: 0", Screen);
+        Assert.True(Data.LevelData.HasCompletedFirstTutorial());
+    }
+
+    [Fact]
+    public void TheLastLevelLeadsThroughCoinsIntoEndlessMode()
+    {
+        Random.InitState(10);
+        Launch();
+        Data.LevelData.SetFirstTutorialComplete();
+        Data.LevelData.SetMaxLevel(3);
+        Do("click SplashStart", "wait 2");
+        Assert.Contains("LevelNumber: 3", Screen);
+        Assert.Contains("ObjectiveLeft2: 3", Screen);
+
+        Assert.True(WaitFor("ENDLESS MODE!"));
+        Assert.Equal(4, Data.LevelData.GetMaxCompletedLevel());
+        Assert.Equal(0f, Time.timeScale);
+        Assert.NotEmpty(Object.FindObjectsOfType<CoinBlock>());
+        Do("wait 3");
+        Assert.DoesNotContain("ENDLESS MODE!", Screen);
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void APickedUpShieldIsPressedAndShownAndABlockModifierSlows()
+    {
+        Random.InitState(8);
+        Launch();
+        Data.LevelData.SetFirstTutorialComplete();
+        Do("click SplashStart");
+        Assert.True(WaitFor("button PowerupButton\n"));
+        Do("click PowerupButton");
+        Assert.NotNull(GameObject.Find("ShieldEffect(Clone)"));
+        Assert.Equal(PowerupType.Shield, Object.FindObjectOfType<PukkMain>().Powerup.ActivePowerup.PowerupType);
+        for (int i = 0; i < 60 && Object.FindObjectOfType<BlockModifier>().Speed.y == 1f; i++)
+        {
+            Do("wait 0.5");
+        }
+        Assert.Equal(0.6f, Object.FindObjectOfType<BlockModifier>().Speed.y);
+    }
+
+    [Fact]
+    public void PauseByButtonEscapeAndBackgroundFreezesTime()
+    {
+        Launch();
+        Do("click SplashStart", "wait 2", "click PauseButton");
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Contains("button ResumeButton", Screen);
+        Do("click PauseSettings");
+        Assert.Contains("[SettingsScreen]", Screen);
+        Do("click SettingsClose", "key escape");
+        Assert.Equal(1f, Time.timeScale);
+        Do("key escape");
+        Assert.Equal(0f, Time.timeScale);
+        Do("click ResumeButton", "background on");
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Contains("button ResumeButton", Screen);
+    }
+}
