@@ -1,36 +1,7 @@
-using System;
-using UnityEngine;
-
 /// <summary>
-/// Waits its duration after the loop enters Intro, then completes from its own Update.
+/// Waits its duration after the loop enters Intro.
 /// </summary>
-public class IntroState : MonoBehaviour
+public class IntroState : TimedLoopState
 {
-    [SerializeField] private float _duration = 1f;
-
-    public Action OnStateComplete;
-
-    private bool _running;
-    private float _timeLeft;
-
-    internal void Init(GameLoopManager pLoopMan)
-    {
-        pLoopMan.OnChangedState += HandleChangedState;
-    }
-
-    void HandleChangedState(GameLoopState pPrevState, GameLoopState pNewState)
-    {
-        // Only starts the wait: completing inside this call would change state within a state change.
-        _running = pNewState == GameLoopState.Intro;
-        _timeLeft = _duration;
-    }
-
-    void Update()
-    {
-        if (!_running) { return; }
-        _timeLeft -= Time.deltaTime;
-        if (_timeLeft > 0f) { return; }
-        _running = false;
-        if (OnStateComplete != null) { OnStateComplete.Invoke(); }
-    }
+    protected override GameLoopState WaitsIn { get { return GameLoopState.Intro; } }
 }

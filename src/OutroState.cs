@@ -1,36 +1,7 @@
-using System;
-using UnityEngine;
-
 /// <summary>
-/// Waits its duration after the loop enters Outro, then completes from its own Update.
+/// Waits its duration after the loop enters Outro.
 /// </summary>
-public class OutroState : MonoBehaviour
+public class OutroState : TimedLoopState
 {
-    [SerializeField] private float _duration = 1f;
-
-    public Action OnStateComplete;
-
-    private bool _running;
-    private float _timeLeft;
-
-    internal void Init(GameLoopManager pLoopMan)
-    {
-        pLoopMan.OnChangedState += HandleChangedState;
-    }
-
-    void HandleChangedState(GameLoopState pPrevState, GameLoopState pNewState)
-    {
-        // Only starts the wait: completing inside this call would change state within a state change.
-        _running = pNewState == GameLoopState.Outro;
-        _timeLeft = _duration;
-    }
-
-    void Update()
-    {
-        if (!_running) { return; }
-        _timeLeft -= Time.deltaTime;
-        if (_timeLeft > 0f) { return; }
-        _running = false;
-        if (OnStateComplete != null) { OnStateComplete.Invoke(); }
-    }
+    protected override GameLoopState WaitsIn { get { return GameLoopState.Outro; } }
 }
