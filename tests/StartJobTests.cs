@@ -55,6 +55,7 @@ public class StartJobTests : HostSession
         Assert.Contains("Helmet_93", Screen);
         Do("click GiftContinue");
         Assert.Contains("[CustomizeScreen]", Screen);
+        Assert.DoesNotContain("[GiftScreen]", Screen);
         Do("click CustomizeBack", "click SplashLogo", "click SplashLogo");
         Assert.Contains("[SplashScreen]", Screen);
         Do("click SplashCustomize");
