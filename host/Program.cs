@@ -125,24 +125,19 @@ public static class Program
     }
 
     /// <summary>
-    /// The active object so named, preferring one under an enabled canvas.
+    /// The active object so named that is on screen: not under a hidden canvas.
     /// </summary>
     public static GameObject FindActive(string pName)
     {
-        GameObject found = null;
         foreach (Transform t in Object.FindObjectsOfType<Transform>())
         {
-            if (t.name == pName && t.gameObject.activeInHierarchy)
+            Canvas canvas = t.GetComponentInParent<Canvas>();
+            if (t.name == pName && (canvas == null || canvas.enabled))
             {
-                Canvas canvas = t.GetComponentInParent<Canvas>();
-                if (canvas == null || canvas.enabled)
-                {
-                    return t.gameObject;
-                }
-                found = found ?? t.gameObject;
+                return t.gameObject;
             }
         }
-        return found;
+        return null;
     }
 
     public static void Click(GameObject pTarget)
