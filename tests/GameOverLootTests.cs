@@ -16,64 +16,26 @@ public class GameOverLootTests
     public GameOverLootTests()
     {
         StubEngine.ResetWorld();
-        for (int i = 0; i < 4; i++) _helmets.Add(Item(CustomizationType.Helmet, i));
-        _all.AllHelmets = Catalogue(_helmets.ToArray());
-        _all.AllHelmetAttachments = _all.AllEyes = _all.AllNoses = Catalogue();
-        _all.AllMouths = Catalogue(Item(CustomizationType.Mouth, 0));
+        for (int i = 0; i < 4; i++) _helmets.Add(TestObjects.Item(CustomizationType.Helmet, i));
+        _all.AllHelmets = TestObjects.Catalogue(_helmets.ToArray());
+        _all.AllHelmetAttachments = _all.AllEyes = _all.AllNoses = TestObjects.Catalogue();
+        _all.AllMouths = TestObjects.Catalogue(TestObjects.Item(CustomizationType.Mouth, 0));
         _loot.AllItems = _all;
         _loot.Segments = new() { new() { GoldbarValue = 100, Items = _helmets, PremiumItems = _all.AllMouths.Entries, PremiumChance = 0 } };
         _data = new GameData(_all);
     }
 
-    private static CharacterCustomizationItem Item(CustomizationType pType, int pId)
-    {
-        CharacterCustomizationItem item = new GameObject().AddComponent<CharacterCustomizationItem>();
-        item.Type = pType;
-        item.Id = pId;
-        return item;
-    }
-
-    private static CharacterCustomizationItems Catalogue(params CharacterCustomizationItem[] pItems)
-    {
-        CharacterCustomizationItems items = ScriptableObject.CreateInstance<CharacterCustomizationItems>();
-        items.Entries = new(pItems);
-        return items;
-    }
-
-    private static Button[] Buttons(int pCount) => Array.ConvertAll(new int[pCount], i => Make<Button>());
-
-    // Empty object references get fresh objects, as a scene would hold them.
-    private static T Make<T>() where T : Component => (T)Make(typeof(T));
-
-    private static Component Make(Type pType)
-    {
-        GameObject go = new GameObject();
-        go.SetActive(false);
-        Component component = go.AddComponent(pType);
-        for (Type type = pType; type.Assembly == typeof(GameData).Assembly; type = type.BaseType)
-        {
-            foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-            {
-                Type t = field.FieldType;
-                if (field.GetValue(component) != null) continue;
-                if (t == typeof(GameObject)) field.SetValue(component, new GameObject());
-                else if (t == typeof(Transform)) field.SetValue(component, new GameObject().transform);
-                else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && field.GetCustomAttribute<SerializeField>() != null) field.SetValue(component, Make(t));
-            }
-        }
-        go.SetActive(true);
-        return component;
-    }
+    private static Button[] Buttons(int pCount) => Array.ConvertAll(new int[pCount], i => TestObjects.Make<Button>());
 
     private GameLoopManager GameOverRig(out GameOverUI pUI)
     {
         GameObject engine = new GameObject();
         engine.SetActive(false);
-        GameOverState state = Make<GameOverState>();
+        GameOverState state = TestObjects.Make<GameOverState>();
         GameLoopManager loop = new GameLoopManager(engine.AddComponent<GameEngine>(), null, null, null, null, state);
-        pUI = Make<GameOverUI>();
-        Make<ClearedLevelPanel>();
-        Make<NextLevelObjectivesPanel>();
+        pUI = TestObjects.Make<GameOverUI>();
+        TestObjects.Make<ClearedLevelPanel>();
+        TestObjects.Make<NextLevelObjectivesPanel>();
         Wiring.Set(pUI.GoldbarPanel, "_goldbarLootConfig", _loot);
         Wiring.Set(state, "_lootConfig", _loot);
         LevelConfigScriptableObject levels = ScriptableObject.CreateInstance<LevelConfigScriptableObject>();
@@ -126,11 +88,11 @@ public class GameOverLootTests
     public void ALootVisitUnlocksOnlyTheOpenedBox()
     {
         A.SetCurrentLootBoxes(_helmets.GetRange(0, 3));
-        CoinLootScene scene = Make<CoinLootScene>();
+        CoinLootScene scene = TestObjects.Make<CoinLootScene>();
         Button[] boxes = Buttons(3);
         Wiring.Set(scene, "_boxButtons", boxes);
         Wiring.Set(scene, "_premiumMarks", Array.ConvertAll(boxes, b => new GameObject()));
-        CoinLootState state = Make<CoinLootState>();
+        CoinLootState state = TestObjects.Make<CoinLootState>();
         Wiring.Set(state, "_lootConfig", _loot);
         Wiring.Set(state, "_lootScene", scene);
         ApplicationState? next = null;
@@ -159,7 +121,7 @@ public class GameOverLootTests
         set.SetItem(_helmets[0]);
         _data.SetData.StoreSet(set);
         _data.SetData.SetActiveSet(0);
-        CustomizeUI ui = Make<CustomizeUI>();
+        CustomizeUI ui = TestObjects.Make<CustomizeUI>();
         Button[] types = Buttons(5); // Helmet first
         Wiring.Set(ui, "_typeButtons", types);
         ui.Init(_data, null);

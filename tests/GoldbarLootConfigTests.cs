@@ -21,8 +21,8 @@ public class GoldbarLootConfigTests
 		return new GoldbarLootSegment
 		{
 			StartLevel = pStart, GoldbarValue = pPrice,
-			Items = TestCatalogue.Items(CustomizationType.Helmet, pItem1, pItem2),
-			PremiumItems = TestCatalogue.Items(CustomizationType.Mouth, pPremium)
+			Items = TestObjects.Items(CustomizationType.Helmet, pItem1, pItem2),
+			PremiumItems = TestObjects.Items(CustomizationType.Mouth, pPremium)
 		};
 	}
 
@@ -33,7 +33,7 @@ public class GoldbarLootConfigTests
 
 	private static List<CharacterCustomizationItem> Owned(params int[] pHelmetIds)
 	{
-		return TestCatalogue.Items(CustomizationType.Helmet, pHelmetIds);
+		return TestObjects.Items(CustomizationType.Helmet, pHelmetIds);
 	}
 
 	[Fact]
@@ -79,6 +79,6 @@ public class GoldbarLootConfigTests
 	{
 		Assert.True(_config.HasEnoughItems(5, Owned(1)));
 		Assert.False(_config.HasEnoughItems(5, Owned(1, 2)));
-		Assert.False(_config.HasEnoughItems(5, TestCatalogue.Items(CustomizationType.Mouth, 10, 11)));
+		Assert.False(_config.HasEnoughItems(5, TestObjects.Items(CustomizationType.Mouth, 10, 11)));
 	}
 }

@@ -56,7 +56,7 @@ public class LoopStatesTests
     }
 
     [Fact]
-    public void States_complete_from_their_own_update()
+    public void StatesCompleteFromTheirOwnUpdate()
     {
         new ApplicationData().SetOutroTutorialSeen();
         _loop.StartLoop();
@@ -66,7 +66,7 @@ public class LoopStatesTests
     }
 
     [Fact]
-    public void Outro_tutorial_waits_for_continue_only_the_first_time()
+    public void OutroTutorialWaitsForContinueOnlyTheFirstTime()
     {
         _loop.StartLoop();
         Assert.Equal(GameLoopState.OutroTutorial, PlayRound());

@@ -11,7 +11,7 @@ public class PlayerDataTests
 	public PlayerDataTests()
 	{
 		StubEngine.ResetWorld();
-		_all = TestCatalogue.All();
+		_all = TestObjects.All();
 		_data = new GameData(_all);
 	}
 

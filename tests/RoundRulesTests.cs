@@ -65,7 +65,7 @@ public class RoundRulesTests
     }
 
     [Fact]
-    public void Level_completes_when_every_objective_is_met_by_first_hits()
+    public void LevelCompletesWhenEveryObjectiveIsMetByFirstHits()
     {
         Objective reds = new Objective { BlockObjectiveType = BlockObjectiveType.Red, Amount = 2 };
         Objective blues = new Objective { BlockObjectiveType = BlockObjectiveType.Blue, Amount = 1 };
@@ -90,7 +90,7 @@ public class RoundRulesTests
     }
 
     [Fact]
-    public void Collision_override_turns_head_on_death_into_hit_until_used_up()
+    public void CollisionOverrideTurnsHeadOnDeathIntoHitUntilUsedUp()
     {
         PowerupSettings shield = ScriptableObject.CreateInstance<PowerupSettings>();
         shield.CollisionOverrides = new List<CollisionOverride>
@@ -108,7 +108,7 @@ public class RoundRulesTests
     }
 
     [Fact]
-    public void Powerup_with_duration_ends_after_it()
+    public void PowerupWithDurationEndsAfterIt()
     {
         PowerupSettings slow = ScriptableObject.CreateInstance<PowerupSettings>();
         slow.Duration = 1f;
@@ -124,7 +124,7 @@ public class RoundRulesTests
     }
 
     [Fact]
-    public void Boost_raises_speed_up_to_max_and_friction_brings_it_back()
+    public void BoostRaisesSpeedUpToMaxAndFrictionBringsItBack()
     {
         int boosts = 0;
         _engine.OnSpeedBoost += () => boosts++;
@@ -137,7 +137,7 @@ public class RoundRulesTests
     }
 
     [Fact]
-    public void Head_on_solid_hit_ends_gameplay_once()
+    public void HeadOnSolidHitEndsGameplayOnce()
     {
         int complete = 0;
         _engine.OnGameplayComplete += () => complete++;

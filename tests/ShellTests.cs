@@ -9,23 +9,12 @@ public class ShellTests
 {
     public ShellTests()
     {
-        StubEngine.ResetWorld();
-    }
-
-    // A game component with a new object behind each serialized reference (empty lists), as a scene holds.
-    private static Component Build(Type pType)
-    {
-        Component c = new GameObject(pType.Name).AddComponent(pType);
-        for (Type t = pType; pType.Assembly == typeof(CanvasUI).Assembly && t != typeof(MonoBehaviour); t = t.BaseType)
-            foreach (FieldInfo f in t.GetFields(BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
-                if (f.IsDefined(typeof(SerializeField)) && typeof(Component).IsAssignableFrom(f.FieldType)) Wiring.Set(c, f.Name, Build(f.FieldType));
-                else if (f.IsDefined(typeof(SerializeField)) && f.FieldType.IsGenericType) Wiring.Set(c, f.Name, Activator.CreateInstance(f.FieldType));
-        return c;
+        HostSession.Reset();
     }
 
     private static T Make<T>() where T : Component
     {
-        var c = (T)Build(typeof(T));
+        var c = TestObjects.Make<T>();
         StubEngine.Step(0.02f); // runs Start
         return c;
     }
@@ -35,10 +24,10 @@ public class ShellTests
         for (int i = 0; i < 10; i++) StubEngine.Step(pSeconds / 10);
     }
 
-    // TestCatalogue's items, each with the unlock code type+id (e.g. Mouth2).
+    // TestObjects' items, each with the unlock code type+id (e.g. Mouth2).
     private static GameData Data()
     {
-        AllCustomizationItems all = TestCatalogue.All();
+        AllCustomizationItems all = TestObjects.All();
         foreach (var items in new[] { all.AllHelmets, all.AllHelmetAttachments, all.AllEyes, all.AllNoses, all.AllMouths })
             foreach (CharacterCustomizationItem item in items.Entries) item.UnlockCode = item.Type.ToString() + item.Id;
         return new GameData(all);
@@ -115,8 +104,6 @@ public class ShellTests
         data.ApplicationData.SetPaymentModel(PaymentModel.Ads);
         var popup = Make<PremiumPopUpUI>();
         Wiring.Get<ImageCarousel>(popup, "_carousel").gameObject.SetActive(false);
-        // PukkIAP keeps the store in a static; an old one would answer an older PukkIAP.
-        typeof(PukkIAP).GetField("m_StoreController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         popup.Init(new PukkIAP(data));
         bool closed = false;
         popup.OnClosed += () => closed = true;
