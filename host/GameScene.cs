@@ -294,6 +294,7 @@ public static class GameScene
             BlockPrefab<Block>("P", BlockType.Breakable, BlockObjectiveType.None, "_awardPowerupType", PowerupType.Shield),
             BlockPrefab<Block>("Q", BlockType.Breakable, BlockObjectiveType.None, "_awardPowerupType", PowerupType.Slowmotion),
             BlockPrefab<GateBlock>("G", BlockType.Gate, BlockObjectiveType.None),
+            BlockPrefab<MovingBlock>("g", BlockType.Gate, BlockObjectiveType.None, "_direction", MovingBlock.MovingBlockDirection.Horizontal, "_range", 1f),
             BlockPrefab<CoinBlock>("c", BlockType.Coin, BlockObjectiveType.None),
         });
 
@@ -446,7 +447,7 @@ public static class GameScene
         return Add<LevelBuilder>(levelObject, "_levelMover", Add<LevelMover>(levelObject), "_wallBuilder", wallBuilder,
             "_blockPool", Add<BlockPool>(Obj("BlockPool", levelObject.transform), "_blocks", _blocks), "_rowPrefab", row,
             "_rowPatterns", new List<string> { "SeReS", "eRebe", "BeSeR", "SePeb", "eMeRe", "ReQeS", "SeYeB", "bRecS", "eBeMS" },
-            "_gatePattern", "GGGGG");
+            "_gatePattern", "GGgGG");
     }
 
     static Walls WallPrefabs(Wall.WallSide pSide)
@@ -549,9 +550,8 @@ public static class GameScene
     static void BuildServerMessageUI()
     {
         Transform t = Screen("ServerMessageScreen").transform;
-        GameObject image = Obj("MessageImage", t);
-        Add<ServerMessageUI>(t.gameObject, "_closeButton", Btn("MessageClose", t), "_actionButton", Btn("MessageAction", t),
-            "_image", Add<ImageFromServer>(image));
+        Add<ImageFromServer>(Obj("MessageImage", t));
+        Add<ServerMessageUI>(t.gameObject, "_closeButton", Btn("MessageClose", t), "_actionButton", Btn("MessageAction", t));
     }
 
     static LanguageButton Language(string pCode, Transform pParent)

@@ -37,9 +37,9 @@ public class Block : MonoBehaviour
         else { HandleSideCollision(); }
     }
 
-    protected virtual void HandleFrontCollision() { }
+    protected virtual void HandleFrontCollision() { TriggerOtherGates(); }
 
-    protected virtual void HandleSideCollision() { }
+    protected virtual void HandleSideCollision() { TriggerOtherGates(); }
 
     /// <summary>
     /// Set off by another block; the engine then skips this block.
@@ -50,12 +50,12 @@ public class Block : MonoBehaviour
     }
 
     /// <summary>
-    /// Sets off the other blocks of this block's type in the same row.
+    /// A gate that is hit sets off the other gates of its row, moving ones too.
     /// </summary>
-    protected void TriggerRowOfType()
+    private void TriggerOtherGates()
     {
         Transform row = transform.parent;
-        if (row == null) { return; }
+        if (_blockType != BlockType.Gate || row == null) { return; }
 
         for (int i = 0; i < row.childCount; i++)
         {

@@ -39,6 +39,7 @@ public class GameDataUI : CanvasUI
         switch (pNewState)
         {
             case GameLoopState.Intro:
+                StopAllCoroutines();
                 ShowCoins();
                 Show();
                 break;

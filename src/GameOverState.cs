@@ -122,6 +122,7 @@ public class GameOverState : MonoBehaviour
 
     private void RequestRestart(int pLevel)
     {
+        _restartManager.OnRestartCalculationComplete -= HandleRestartComplete;
         _restartManager.OnRestartCalculationComplete += HandleRestartComplete;
         _restartManager.RequestRestart(pLevel);
     }

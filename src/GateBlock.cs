@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// A gate of the row before a level; hitting one sets off the other gates of its row.
+/// A gate of the row before a level, showing the level's number.
 /// </summary>
 public class GateBlock : Block
 {
@@ -11,17 +11,5 @@ public class GateBlock : Block
     public void SetLevel(int pLevel)
     {
         _levelText.text = pLevel.ToString();
-    }
-
-    protected override void HandleFrontCollision()
-    {
-        base.HandleFrontCollision();
-        TriggerRowOfType();
-    }
-
-    protected override void HandleSideCollision()
-    {
-        base.HandleSideCollision();
-        TriggerRowOfType();
     }
 }

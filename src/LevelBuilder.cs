@@ -77,7 +77,7 @@ public class LevelBuilder : MonoBehaviour
     }
 
     /// <summary>
-    /// The next gate is not built yet, so every row ahead turns into coins.
+    /// The next gate is not built yet, so every active row turns into coins.
     /// </summary>
     void HandleLevelComplete(Level pLevel)
     {

@@ -26,7 +26,8 @@ public class PukkVisual : MonoBehaviour
                 continue;
             }
             GameObject newItem = Helpers.SetItemOnNode(item, nodes[i]);
-            Helpers.SetColorOnItem(newItem.transform, GetColor(_allItems.ItemColors, item.DefaultColorIndex));
+            CharacterCustomizationColors colors = item.Type == CustomizationType.Nose ? _allItems.SkinAndNoseColors : _allItems.ItemColors;
+            Helpers.SetColorOnItem(newItem.transform, GetColor(colors, item.DefaultColorIndex));
         }
         Helpers.SetHeadColor(_head, GetColor(_allItems.SkinAndNoseColors, 0));
     }

@@ -10,7 +10,6 @@ public class ServerMessageUI : CanvasUI
 {
     [SerializeField] private Button _closeButton;
     [SerializeField] private Button _actionButton;
-    [SerializeField] private ImageFromServer _image;
 
     public Action OnCloseButtonClicked;
     public Action OnActionButtonClicked;

@@ -56,19 +56,10 @@ public class LoopStatesTests
     }
 
     [Fact]
-    public void StatesCompleteFromTheirOwnUpdate()
+    public void StatesCompleteFromTheirOwnUpdateAndTheOutroTutorialWaitsOnlyOnce()
     {
-        new ApplicationData().SetOutroTutorialSeen();
         _loop.StartLoop();
         Assert.Equal(GameLoopState.Intro, _loop.CurrentState);
-        Assert.Equal(GameLoopState.GameOver, PlayRound());
-        Assert.False(_nested);
-    }
-
-    [Fact]
-    public void OutroTutorialWaitsForContinueOnlyTheFirstTime()
-    {
-        _loop.StartLoop();
         Assert.Equal(GameLoopState.OutroTutorial, PlayRound());
         Assert.True(_outroPanel.activeSelf);
         _continue.onClick.Invoke();
@@ -77,5 +68,6 @@ public class LoopStatesTests
         _over.OnRestartClicked.Invoke();
         Assert.Equal(GameLoopState.GameOver, PlayRound());
         Assert.False(_outroPanel.activeSelf);
+        Assert.False(_nested);
     }
 }
