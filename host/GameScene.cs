@@ -13,6 +13,7 @@ using UnityEngine.UI;
 public static class GameScene
 {
     public const string UIScene = "UI";
+    const int Popup = 10;
 
     static Transform _holder;
     static Transform _prefabs;
@@ -90,10 +91,12 @@ public static class GameScene
     /// <summary>
     /// A screen: its Canvas starts hidden when a CanvasUI shows it.
     /// </summary>
-    static GameObject Screen(string pName, bool pShown = false)
+    static GameObject Screen(string pName, bool pShown = false, int pLayer = 0)
     {
         GameObject go = Obj(pName);
-        Add<Canvas>(go).enabled = pShown;
+        Canvas canvas = Add<Canvas>(go);
+        canvas.enabled = pShown;
+        canvas.sortingOrder = pLayer;
         return go;
     }
 
@@ -137,8 +140,11 @@ public static class GameScene
     static IconToggleButton Toggle(string pName, Transform pParent)
     {
         Button button = Btn(pName, pParent);
-        return Add<IconToggleButton>(button.gameObject, "_enabledIcon", Img(pName + "On", button.transform),
-            "_disabledIcon", Img(pName + "Off", button.transform));
+        Image on = Img(pName + "On", button.transform);
+        Image off = Img(pName + "Off", button.transform);
+        Txt(pName + "State", on.transform, "on");
+        Txt(pName + "State", off.transform, "off");
+        return Add<IconToggleButton>(button.gameObject, "_enabledIcon", on, "_disabledIcon", off);
     }
 
     static Color Rgb(float pR, float pG, float pB)
@@ -329,7 +335,7 @@ public static class GameScene
     static GameObject AdPrefab(string pName)
     {
         GameObject go = Obj(pName, _prefabs);
-        Add<Canvas>(go);
+        Add<Canvas>(go).sortingOrder = Popup;
         return go;
     }
 
@@ -549,7 +555,7 @@ public static class GameScene
 
     static void BuildServerMessageUI()
     {
-        Transform t = Screen("ServerMessageScreen").transform;
+        Transform t = Screen("ServerMessageScreen", false, Popup).transform;
         Add<ImageFromServer>(Obj("MessageImage", t));
         Add<ServerMessageUI>(t.gameObject, "_closeButton", Btn("MessageClose", t), "_actionButton", Btn("MessageAction", t));
     }
@@ -565,7 +571,7 @@ public static class GameScene
 
     static void BuildSettingsUI()
     {
-        Transform t = Screen("SettingsScreen").transform;
+        Transform t = Screen("SettingsScreen", false, Popup).transform;
         GameObject field = Obj("CodeField", t);
         Add<SettingsUI>(t.gameObject, "_closeButton", Btn("SettingsClose", t),
             "_languageButtons", new List<LanguageButton> { Language("en", t), Language("de", t) },
@@ -576,7 +582,7 @@ public static class GameScene
 
     static void BuildPremiumUI()
     {
-        Transform t = Screen("PremiumScreen").transform;
+        Transform t = Screen("PremiumScreen", false, Popup).transform;
         GameObject carousel = Obj("PremiumCarousel", t);
         foreach (string picture in new[] { "NoAds", "GoldenHelmet", "RoyalMouth" })
         {
@@ -594,7 +600,7 @@ public static class GameScene
 
     static void BuildInsaleUI()
     {
-        Transform t = Screen("FreeInsaleScreen").transform;
+        Transform t = Screen("FreeInsaleScreen", false, Popup).transform;
         MenuTweener background = Tweener("InsaleBackground", t);
         MenuTweener panel = Tweener("InsalePanel", t);
         Txt("InsaleText", panel.transform, "You reached the last free level. Play on with ads, or go premium.");
@@ -671,8 +677,12 @@ public static class GameScene
         Image goldbar = Img("GoldbarFill", background.transform);
         goldbar.rectTransform.sizeDelta = new Vector2(400f, 40f);
         Button lootButton = Btn("LootButton", lootAvailable.transform);
-        Add<LootboxButton>(lootButton.gameObject, "_enabledImage", Img("LootOn", lootButton.transform),
-            "_disabledImage", Img("LootOff", lootButton.transform), "_particleSystem", Particles("LootSparkles", lootButton.transform));
+        Image lootOn = Img("LootOn", lootButton.transform);
+        Image lootOff = Img("LootOff", lootButton.transform);
+        Txt("LootState", lootOn.transform, "loot ready");
+        Txt("LootState", lootOff.transform, "fill the bar to open");
+        Add<LootboxButton>(lootButton.gameObject, "_enabledImage", lootOn, "_disabledImage", lootOff,
+            "_particleSystem", Particles("LootSparkles", lootButton.transform));
         lootButton.GetComponent<LootboxButton>().EnabledSound = "LootReady";
         GameObject noLoot = Obj("NoLoot", barTweener.transform, false);
         GoldbarPanel panel = Add<GoldbarPanel>(bar, "_lootAvailableContainer", lootAvailable, "_goldbarImage", goldbar, "_maxMoveDuration", 1.5f,

@@ -16,21 +16,24 @@ public static class Program
 
     public static int Main(string[] pArgs)
     {
-        string remoteFile = null;
         string dataDir = "save";
-        for (int i = 0; i + 1 < pArgs.Length; i += 2)
+        string remoteJson = null;
+        for (int i = 0; i < pArgs.Length; i += 2)
         {
-            switch (pArgs[i])
+            RuntimePlatform platform;
+            string value = i + 1 < pArgs.Length ? pArgs[i + 1] : null;
+            if (pArgs[i] == "--remote" && File.Exists(value)) remoteJson = File.ReadAllText(value);
+            else if (pArgs[i] == "--platform" && Enum.TryParse(value, true, out platform)) Application.platform = platform;
+            else if (pArgs[i] == "--data" && value != null) dataDir = value;
+            else
             {
-                case "--remote": remoteFile = pArgs[i + 1]; break;
-                case "--platform": Application.platform = (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), pArgs[i + 1], true); break;
-                case "--data": dataDir = pArgs[i + 1]; break;
-                default: Console.Error.WriteLine("Unknown option " + pArgs[i]); return 2;
+                Console.Error.WriteLine("Usage: Host [--remote FILE] [--platform NAME] [--data DIR]");
+                return 2;
             }
         }
         Directory.CreateDirectory(dataDir);
         Application.persistentDataPath = Path.GetFullPath(dataDir);
-        Start(remoteFile != null ? File.ReadAllText(remoteFile) : null);
+        Start(remoteJson);
         Console.WriteLine("Ready. Commands: click NAME, drag NAME DX, type NAME TEXT, key escape, wait SECONDS, background on|off, network off|on, show, quit");
         string line;
         while ((line = Console.ReadLine()) != null)
@@ -45,10 +48,13 @@ public static class Program
             {
                 break;
             }
-            string error = Run(line);
-            if (error != null)
+            try
             {
-                Console.WriteLine(error);
+                Console.Write(Run(line) is string error ? error + "\n" : "");
+            }
+            catch (Exception e) when (e is FormatException || e is NullReferenceException)
+            {
+                Console.WriteLine("Cannot do that: " + line);
             }
         }
         PlayerPrefs.Save();
@@ -125,14 +131,28 @@ public static class Program
     }
 
     /// <summary>
-    /// The active object so named that is on screen: not under a hidden canvas.
+    /// The top open layer of canvases: a popup covers the screens below it.
+    /// </summary>
+    static int TopLayer()
+    {
+        int top = int.MinValue;
+        foreach (Canvas canvas in Object.FindObjectsOfType<Canvas>())
+        {
+            if (canvas.enabled) top = Math.Max(top, canvas.sortingOrder);
+        }
+        return top;
+    }
+
+    /// <summary>
+    /// The active object so named on a shown canvas of the top layer.
     /// </summary>
     public static GameObject FindActive(string pName)
     {
+        int top = TopLayer();
         foreach (Transform t in Object.FindObjectsOfType<Transform>())
         {
             Canvas canvas = t.GetComponentInParent<Canvas>();
-            if (t.name == pName && (canvas == null || canvas.enabled))
+            if (t.name == pName && canvas != null && canvas.enabled && canvas.sortingOrder == top)
             {
                 return t.gameObject;
             }
@@ -169,23 +189,38 @@ public static class Program
     }
 
     /// <summary>
-    /// What is on screen: the enabled canvases with their active buttons and texts.
+    /// What is on screen: the shown canvases of the top layer with their active buttons, texts and
+    /// fields, the covered ones by name, and what the shown pukks wear.
     /// </summary>
     public static string Show()
     {
         System.Text.StringBuilder result = new System.Text.StringBuilder();
+        int top = TopLayer();
         foreach (Canvas canvas in Object.FindObjectsOfType<Canvas>())
         {
-            if (!canvas.enabled || !canvas.gameObject.activeInHierarchy) continue;
-            result.AppendLine("[" + canvas.name + "]");
+            if (!canvas.enabled) continue;
+            if (canvas.sortingOrder < top)
+            {
+                result.AppendLine("[" + canvas.name + "] (covered)");
+                continue;
+            }
+            System.Text.StringBuilder lines = new System.Text.StringBuilder();
             foreach (Transform t in canvas.GetComponentsInChildren<Transform>())
             {
                 if (t.GetComponentInParent<Canvas>() != canvas) continue;
                 Button button = t.GetComponent<Button>();
                 Text text = t.GetComponent<Text>();
-                if (button != null) result.AppendLine("  button " + t.name + (button.interactable ? "" : " (disabled)"));
-                if (text != null && !string.IsNullOrEmpty(text.text)) result.AppendLine("  text " + t.name + ": " + text.text);
+                InputField field = t.GetComponent<InputField>();
+                if (button != null) lines.AppendLine("  button " + t.name + (button.interactable ? "" : " (disabled)"));
+                if (text != null && !string.IsNullOrEmpty(text.text)) lines.AppendLine("  text " + t.name + ": " + text.text);
+                if (field != null) lines.AppendLine("  field " + t.name + ": " + field.text);
             }
+            if (lines.Length > 0) result.Append("[" + canvas.name + "]\n" + lines);
+        }
+        foreach (PukkVisual visual in Object.FindObjectsOfType<PukkVisual>())
+        {
+            result.AppendLine(visual.name + " wears: " + string.Join(", ",
+                Array.ConvertAll(visual.GetComponentsInChildren<CharacterCustomizationItem>(), pItem => pItem.name.Replace("(Clone)", ""))));
         }
         return result.ToString();
     }

@@ -146,7 +146,7 @@ public class GameOverState : MonoBehaviour
 
     private void HandlePremiumClicked()
     {
-        _premiumPopupUI.Show(PremiumPopUpUI.PremiumType.Premiumbox);
+        _premiumPopupUI.Show(PremiumPopUpUI.PremiumType.PukkSaves);
     }
 
     /// <summary>

@@ -27,10 +27,10 @@ public class MenuJobTests : HostSession
         Do("click CustomizeNextSet");
         Assert.Equal(0, Data.SetData.GetActiveSetIndex());
         Do("click CustomizeFullscreen");
-        Assert.NotNull(Program.FindActive("CameraFullscreen"));
-        Assert.Null(Program.FindActive("CameraPanel"));
+        Assert.NotNull(GameObject.Find("CameraFullscreen"));
+        Assert.Null(GameObject.Find("CameraPanel"));
         Do("click CustomizeFullscreen");
-        Assert.NotNull(Program.FindActive("CameraPanel"));
+        Assert.NotNull(GameObject.Find("CameraPanel"));
         Do("click CustomizeBack");
         Assert.Contains("[SplashScreen]", Screen);
         Do("click SplashCustomize", "click CustomizePlay", "wait 2");

@@ -84,7 +84,7 @@ public class StartJobTests : HostSession
         Assert.DoesNotContain("[ServerMessageScreen]", Screen);
 
         Relaunch(Message(3, "gift", "helmet:4", false));
-        Assert.Contains("text GiftCount: 1", Screen);
+        Assert.Single(Data.GiftData.GetAllUnopenedGifts());
         Do("click MessageAction", "click GiftBox");
         Assert.Contains("Helmet_4", Screen);
     }

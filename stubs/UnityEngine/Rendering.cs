@@ -55,7 +55,10 @@ namespace UnityEngine
         public void ResetProjectionMatrix() => projectionMatrix = Matrix4x4.identity;
     }
 
-    public class Canvas : Behaviour { }
+    public class Canvas : Behaviour
+    {
+        public int sortingOrder;
+    }
 
     public static class GL
     {
