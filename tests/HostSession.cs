@@ -39,7 +39,7 @@ public abstract class HostSession
     /// </summary>
     protected static void UseNewDataDir()
     {
-        string dir = Path.Combine(Path.GetTempPath(), "pukk-test-" + Guid.NewGuid().ToString("N"));
+        string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
         Application.persistentDataPath = dir;
     }

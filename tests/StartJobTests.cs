@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using DarkTonic.MasterAudio;
 using UnityEngine;
 using Xunit;
@@ -14,6 +15,15 @@ public class StartJobTests : HostSession
             Do("wait 1");
         }
         return Screen.Contains(pText);
+    }
+
+    static bool Until(System.Func<bool> pCondition)
+    {
+        for (int i = 0; i < 240 && !pCondition(); i++)
+        {
+            Do("wait 0.25");
+        }
+        return pCondition();
     }
 
     static string Message(int pId, string pType, string pData, bool pAlwaysShow)
@@ -100,12 +110,15 @@ public class StartJobTests : HostSession
         Object.FindObjectOfType<GameEngine>().OnCollision += (pBlock, pType) => { lastBlock = pBlock; lastType = pType; };
         Assert.Equal("MusicGameplay", MasterAudio.CurrentPlaylist);
         Transform row = Object.FindObjectOfType<LevelBuilder>().ActiveRows[0].transform;
+        Transform wall = Object.FindObjectOfType<Wall>().transform;
         float z = row.position.z;
+        float wallZ = wall.position.z;
         float speed = Object.FindObjectOfType<GameEngine>().CurrentSpeed.y;
         Do("click SpeedButton");
         Assert.True(Object.FindObjectOfType<GameEngine>().CurrentSpeed.y > speed);
         Do("wait 0.5");
         Assert.True(row.position.z < z);
+        Assert.True(wall.position.z < wallZ);
 
         Assert.True(WaitFor("button OutroTutorialContinue"));
         Assert.Equal(BlockType.Solid, lastBlock.BlockType);
@@ -125,48 +138,79 @@ public class StartJobTests : HostSession
         Do("click SplashStart", "wait 2");
         Assert.NotNull(GameObject.Find("TutorialPointer"));
         Assert.Contains("IntroTutorialText", Screen);
-        Do("click SpeedButton", "click SpeedButton", "click SpeedButton", "wait 1");
+        Do("click SpeedButton", "click SpeedButton", "wait 1");
+        Assert.DoesNotContain("Tutorial complete!", Screen);
+        Assert.False(Data.LevelData.HasCompletedFirstTutorial());
+        Do("click SpeedButton", "wait 1");
         Assert.Contains("Tutorial complete!", Screen);
         Assert.Contains("LevelNumber: 0", Screen);
         Assert.True(Data.LevelData.HasCompletedFirstTutorial());
     }
 
     [Fact]
-    public void TheLastLevelLeadsThroughCoinsIntoEndlessMode()
+    public void GatesStartLevelsWhoseObjectivesLeadThroughCoinsToEndlessMode()
     {
+        Random.InitState(8);
+        Launch();
+        Data.LevelData.SetFirstTutorialComplete();
+        Do("click SplashStart", "wait 2");
+        int started = -1;
+        Wiring.Get<LevelManager>(Object.FindObjectOfType<GameplayState>(), "_levelManager").OnLevelStarted += pLevel => started = pLevel.Config.Level;
+        Assert.Contains("LevelNumber: 0", Screen);
+        Assert.Contains("ObjectiveLeft1: 2", Screen);
+        Assert.True(WaitFor("ObjectiveLeft1: 1"));
+        Assert.Equal(0, started);
+        Assert.True(WaitFor("LevelNumber: 1"));
+        Assert.Equal(1, Data.LevelData.GetMaxCompletedLevel());
+        Assert.NotEmpty(Object.FindObjectsOfType<CoinBlock>());
+        Assert.True(Until(() => Data.AssetsData.GetCoins() > 0 && started == 1));
+
+        Reset();
         Random.InitState(10);
         Launch();
         Data.LevelData.SetFirstTutorialComplete();
         Data.LevelData.SetMaxLevel(3);
-        Do("click SplashStart", "wait 2");
-        Assert.Contains("LevelNumber: 3", Screen);
-        Assert.Contains("ObjectiveLeft2: 3", Screen);
-
+        Do("click SplashStart");
         Assert.True(WaitFor("ENDLESS MODE!"));
         Assert.Equal(4, Data.LevelData.GetMaxCompletedLevel());
         Assert.Equal(0f, Time.timeScale);
-        Assert.NotEmpty(Object.FindObjectsOfType<CoinBlock>());
         Do("wait 3");
         Assert.DoesNotContain("ENDLESS MODE!", Screen);
         Assert.Equal(1f, Time.timeScale);
     }
 
     [Fact]
-    public void APickedUpShieldIsPressedAndShownAndABlockModifierSlows()
+    public void PowerupsAreTakenUsedAndEndAmongMovingAndModifierBlocks()
     {
         Random.InitState(8);
         Launch();
         Data.LevelData.SetFirstTutorialComplete();
-        Do("click SplashStart");
+        Do("click SplashStart", "wait 2");
+        List<CollisionType> solidHits = new List<CollisionType>();
+        Object.FindObjectOfType<GameEngine>().OnCollision += (pBlock, pType) => { if (pBlock.BlockType == BlockType.Solid) solidHits.Add(pType); };
+        PukkPowerup powerup = Object.FindObjectOfType<PukkMain>().Powerup;
         Assert.True(WaitFor("button PowerupButton\n"));
         Do("click PowerupButton");
         Assert.NotNull(GameObject.Find("ShieldEffect(Clone)"));
-        Assert.Equal(PowerupType.Shield, Object.FindObjectOfType<PukkMain>().Powerup.ActivePowerup.PowerupType);
-        for (int i = 0; i < 60 && Object.FindObjectOfType<BlockModifier>().Speed.y == 1f; i++)
-        {
-            Do("wait 0.5");
-        }
-        Assert.Equal(0.6f, Object.FindObjectOfType<BlockModifier>().Speed.y);
+        Assert.True(Until(() => Object.FindObjectOfType<BlockModifier>().Speed.y == 0.6f));
+        Assert.True(Until(() => powerup.ActivePowerup == null));
+        Assert.Equal(new[] { CollisionType.Front, CollisionType.Side, CollisionType.Front }, solidHits);
+        Assert.Null(GameObject.Find("ShieldEffect(Clone)"));
+        Transform moving = Object.FindObjectOfType<MovingBlock>().transform;
+        float x = moving.localPosition.x;
+        Do("wait 0.2");
+        Assert.NotEqual(x, moving.localPosition.x);
+
+        Reset();
+        Random.InitState(4);
+        Launch();
+        Data.LevelData.SetFirstTutorialComplete();
+        Do("click SplashStart");
+        Assert.True(WaitFor("button PowerupButton\n"));
+        Do("click PowerupButton", "wait 4.9");
+        Assert.Equal(PowerupType.Slowmotion, Object.FindObjectOfType<PukkMain>().Powerup.ActivePowerup.PowerupType);
+        Do("wait 0.2");
+        Assert.Null(Object.FindObjectOfType<PukkMain>().Powerup.ActivePowerup);
     }
 
     [Fact]
