@@ -1,1 +1,1 @@
-public enum PowerupType { None, Shield, Slowmotion, Big }
+public enum PowerupType { None, Shield, Slowmotion }

@@ -12,12 +12,10 @@ namespace I2.Loc
 
         static Localize() { StubEngine.OnReset += () => Active.Clear(); }
 
-        public string Term { get { return mTerm; } set { SetTerm(value); } }
-
-        public void SetTerm(string primary)
+        public string Term
         {
-            mTerm = primary;
-            OnLocalize(true);
+            get { return mTerm; }
+            set { mTerm = value; OnLocalize(true); }
         }
 
         public void OnLocalize(bool Force = false)

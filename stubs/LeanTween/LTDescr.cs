@@ -64,11 +64,6 @@ public class LTDescr
         float q = p - 1;
         switch (pType)
         {
-            case LeanTweenType.easeInQuad: return p * p;
-            case LeanTweenType.easeOutQuad: return 1 - q * q;
-            case LeanTweenType.easeInOutQuad: return p < 0.5f ? 2 * p * p : 1 - 2 * q * q;
-            case LeanTweenType.easeInSine: return 1 - (float)Math.Cos(p * Math.PI / 2);
-            case LeanTweenType.easeOutSine: return (float)Math.Sin(p * Math.PI / 2);
             case LeanTweenType.easeInOutSine: return (1 - (float)Math.Cos(p * Math.PI)) / 2;
             case LeanTweenType.easeInBack: return p * p * ((s + 1) * p - s);
             case LeanTweenType.easeOutBack: return q * q * ((s + 1) * q + s) + 1;

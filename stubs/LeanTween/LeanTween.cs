@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum LeanTweenType { linear, easeInQuad, easeOutQuad, easeInOutQuad, easeInSine, easeOutSine, easeInOutSine, easeInBack, easeOutBack, easeOutElastic }
+public enum LeanTweenType { linear, easeInOutSine, easeInBack, easeOutBack, easeOutElastic }
 
 public static class LeanTween
 {

@@ -1,27 +1,21 @@
-// Stand-in for DarkTonic.MasterAudio (sound): keeps what is playing and prints the changes.
-using System.Collections.Generic;
+// Stand-in for DarkTonic.MasterAudio (sound): keeps the current playlist and prints what plays.
 using UnityEngine;
 
 namespace DarkTonic.MasterAudio
 {
     public static class MasterAudio
     {
-        private static readonly HashSet<string> _playingSounds = new HashSet<string>();
         private static bool _mixerMuted, _playlistsMuted;
 
-        // Stand-in only: the playlist started last (null when stopped), whether it is paused, and
-        // the sounds played and not stopped.
+        // Stand-in only: the playlist started last (null when stopped).
         public static string CurrentPlaylist { get; private set; }
-        public static bool PlaylistPaused { get; private set; }
-        public static IReadOnlyCollection<string> PlayingSounds { get { return _playingSounds; } }
 
         static MasterAudio()
         {
             StubEngine.OnReset += () =>
             {
-                _playingSounds.Clear();
                 CurrentPlaylist = null;
-                PlaylistPaused = _mixerMuted = _playlistsMuted = false;
+                _mixerMuted = _playlistsMuted = false;
             };
         }
 
@@ -40,34 +34,18 @@ namespace DarkTonic.MasterAudio
         public static void StartPlaylist(string playlistName)
         {
             CurrentPlaylist = playlistName;
-            PlaylistPaused = false;
             Debug.Log("MasterAudio: playlist " + playlistName);
         }
 
         public static void StopAllPlaylists()
         {
             CurrentPlaylist = null;
-            PlaylistPaused = false;
             Debug.Log("MasterAudio: playlists stopped");
         }
 
-        public static void PauseAllPlaylists()
-        {
-            PlaylistPaused = true;
-            Debug.Log("MasterAudio: playlists paused");
-        }
-
-        public static void PlaySound(string sType)
-        {
-            _playingSounds.Add(sType);
-            Debug.Log("MasterAudio: play " + sType);
-        }
-
-        public static void StopAllOfSound(string sType)
-        {
-            _playingSounds.Remove(sType);
-            Debug.Log("MasterAudio: stop sound " + sType);
-        }
+        public static void PauseAllPlaylists() { Debug.Log("MasterAudio: playlists paused"); }
+        public static void PlaySound(string sType) { Debug.Log("MasterAudio: play " + sType); }
+        public static void StopAllOfSound(string sType) { Debug.Log("MasterAudio: stop sound " + sType); }
     }
 
     // Marks a string field as naming a sound group.

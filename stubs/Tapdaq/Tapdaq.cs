@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace Tapdaq
 {
-    public enum TDAdType { BANNER, INTERSTITIAL, VIDEO, REWARDED_VIDEO }
+    public enum TDAdType { BANNER, VIDEO, REWARDED_VIDEO }
     public enum TDBannerPosition { TOP, BOTTOM }
     public enum TDMBannerSize { BANNER }
 

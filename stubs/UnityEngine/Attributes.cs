@@ -5,7 +5,7 @@ namespace UnityEngine
 {
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string pHeader) { } }
-    public sealed class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float pHeight) { } }
+    public sealed class SpaceAttribute : Attribute { }
     public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string pTooltip) { } }
     public sealed class RangeAttribute : Attribute { public RangeAttribute(float pMin, float pMax) { } }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
@@ -14,8 +14,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0, m_Type1, m_Type2;
+        public Type m_Type0;
         public RequireComponent(Type pType) { m_Type0 = pType; }
-        public RequireComponent(Type pType, Type pType2) { m_Type0 = pType; m_Type1 = pType2; }
     }
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
         public override string name { get => _go?.name; set => _go.name = value; }
 
         public T GetComponent<T>() => _go.GetComponent<T>();
-        public Component GetComponent(Type pType) => _go.GetComponent(pType);
         public T[] GetComponents<T>() => _go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool pIncludeInactive = false) => _go.GetComponentInChildren<T>(pIncludeInactive);
         public T[] GetComponentsInChildren<T>(bool pIncludeInactive = false) => _go.GetComponentsInChildren<T>(pIncludeInactive);
@@ -35,8 +34,6 @@ namespace UnityEngine
                 if (_go != null) World.RefreshBehaviour(this);
             }
         }
-
-        public bool isActiveAndEnabled => _on;
     }
 
     public class MonoBehaviour : Behaviour

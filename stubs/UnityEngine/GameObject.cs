@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
+    public enum PrimitiveType { Sphere }
 
     public sealed class GameObject : Object
     {
@@ -46,10 +46,7 @@ namespace UnityEngine
             if (typeof(Transform).IsAssignableFrom(pType)) return _transform;
             foreach (RequireComponent req in pType.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                {
-                    if (t != null && !t.IsAbstract && GetComponent(t) == null) AddComponent(t);
-                }
+                if (!req.m_Type0.IsAbstract && GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
             }
             Component c = (Component)Activator.CreateInstance(pType, true);
             Attach(c);

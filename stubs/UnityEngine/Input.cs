@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.Input, KeyCode, Screen and SystemInfo.
 namespace UnityEngine
 {
-    public enum KeyCode { None = 0, Escape = 27 }
+    public enum KeyCode { Escape = 27 }
 
     public static class Input
     {

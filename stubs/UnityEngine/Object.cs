@@ -18,7 +18,6 @@ namespace UnityEngine
         }
 
         public static bool operator !=(Object pA, Object pB) => !(pA == pB);
-        public static implicit operator bool(Object pO) => pO != null;
         public override bool Equals(object pOther) => pOther is Object o ? this == o : pOther == null && _destroyed;
         public override int GetHashCode() => base.GetHashCode();
         public override string ToString() => name + " (" + GetType().Name + ")";

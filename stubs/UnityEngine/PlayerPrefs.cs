@@ -14,7 +14,6 @@ namespace UnityEngine
         public static string GetString(string pKey, string pDefault = "") => _values.TryGetValue(pKey, out string v) ? v : pDefault;
         public static void SetInt(string pKey, int pValue) => Set(pKey, pValue.ToString());
         public static void SetString(string pKey, string pValue) => Set(pKey, pValue ?? "");
-        public static bool HasKey(string pKey) => _values.ContainsKey(pKey);
 
         public static void DeleteAll()
         {

@@ -24,10 +24,6 @@ namespace UnityEngine
             return From(N.Quaternion.CreateFromAxisAngle(new N.Vector3(a.x, a.y, a.z), pAngle * Mathf.Deg2Rad));
         }
 
-        // Z, then X, then Y, as the engine applies Euler angles.
-        public static Quaternion Euler(float pX, float pY, float pZ) => AngleAxis(pY, Vector3.up) * AngleAxis(pX, Vector3.right) * AngleAxis(pZ, Vector3.forward);
-        public static Quaternion Euler(Vector3 pEuler) => Euler(pEuler.x, pEuler.y, pEuler.z);
-
         public static Quaternion LookRotation(Vector3 pForward, Vector3 pUp)
         {
             Vector3 f = pForward.normalized;

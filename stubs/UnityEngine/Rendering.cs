@@ -20,20 +20,17 @@ namespace UnityEngine
         public Material(Shader pShader) { shader = pShader; name = pShader?.name; }
         public Material(Material pSource) : this(pSource.shader) { color = pSource.color; name = pSource.name; _props = new Dictionary<string, object>(pSource._props); }
         public void SetColor(string pName, Color pValue) => _props[pName] = pValue;
-        public Color GetColor(string pName) => _props.TryGetValue(pName, out object v) ? (Color)v : default;
-        public void SetInt(string pName, int pValue) => _props[pName] = pValue;
-        public int GetInt(string pName) => _props.TryGetValue(pName, out object v) ? (int)v : 0;
+        public int GetInt(string pName) => _props.TryGetValue(pName, out object v) && v is int i ? i : 0;
     }
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         [SerializeField] private Material[] _shared = { new Material(Shader.Find("Standard")) };
         [NonSerialized] private Material[] _own;
 
         // As in the engine, reading materials gives this renderer its own copies, so a clone never paints its prefab.
-        public Material[] materials { get => _own ?? (_own = Array.ConvertAll(_shared, m => new Material(m))); set => _shared = _own = value; }
-        public Material material { get => materials[0]; set => materials = new[] { value }; }
+        public Material[] materials => _own ?? (_own = Array.ConvertAll(_shared, m => new Material(m)));
+        public Material material => materials[0];
     }
 
     public class MeshRenderer : Renderer { }
@@ -49,7 +46,6 @@ namespace UnityEngine
     {
         public float fieldOfView = 60f;
         public Rect rect = new Rect(0, 0, 1, 1);
-        public RenderTexture targetTexture;
         public Matrix4x4 projectionMatrix = Matrix4x4.identity;
         public void ResetWorldToCameraMatrix() { }
         public void ResetProjectionMatrix() => projectionMatrix = Matrix4x4.identity;
@@ -67,8 +63,7 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
+        public void Play() { }
+        public void Stop() { }
     }
 }

@@ -1,15 +1,10 @@
-// Stand-in for UnityEngine.Resources: Sprites and TextAssets from files under the output's Resources folder.
+// Stand-in for UnityEngine.Resources: Sprites from image files under the output's Resources folder.
 using System;
 using System.IO;
 
 namespace UnityEngine
 {
     public class Sprite : Object { }
-
-    public class TextAsset : Object
-    {
-        public string text { get; internal set; }
-    }
 
     public static class Resources
     {
@@ -22,7 +17,6 @@ namespace UnityEngine
             {
                 string ext = Path.GetExtension(file).ToLowerInvariant();
                 if (typeof(T) == typeof(Sprite) && (ext == ".png" || ext == ".jpg")) return (T)(Object)new Sprite { name = Path.GetFileName(pPath) };
-                if (typeof(T) == typeof(TextAsset)) return (T)(Object)new TextAsset { name = Path.GetFileName(pPath), text = File.ReadAllText(file) };
             }
             return null;
         }

@@ -11,7 +11,7 @@ namespace UnityEngine
         internal static int FrameCount;
 
         // Lets other stand-ins clear their statics on ResetWorld.
-        public static event Action OnReset;
+        internal static event Action OnReset;
 
         public static void PressKey(KeyCode pKey) => _pressed.Add(pKey);
 
@@ -93,7 +93,9 @@ namespace UnityEngine
             Application.Reset();
             PlayerPrefs.DeleteAll();
             RemoteSettings.Reset();
-            SceneManager.FinishLoads();
+            SceneManager.Reset();
+            Random.Reset();
+            FrameCount = 0;
             OnReset?.Invoke();
         }
     }

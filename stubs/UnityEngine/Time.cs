@@ -7,7 +7,6 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float timeScale { get; set; } = 1f;
-        public static float time => (float)_time;
         public static float unscaledTime => (float)_unscaledTime;
         public static float timeSinceLevelLoad => (float)_time;
 

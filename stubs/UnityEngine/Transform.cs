@@ -12,7 +12,7 @@ namespace UnityEngine
         public Quaternion localRotation = Quaternion.identity;
         public Vector3 localScale = Vector3.one;
 
-        public Transform parent { get => _parent; set => SetParent(value); }
+        public Transform parent => _parent;
         public int childCount => _children.Count;
         public Transform GetChild(int pIndex) => _children[pIndex];
 

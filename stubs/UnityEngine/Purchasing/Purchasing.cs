@@ -4,10 +4,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
-    public enum PurchaseProcessingResult { Complete, Pending }
-    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+    public enum ProductType { NonConsumable }
+    public enum PurchaseProcessingResult { Complete }
+    public enum PurchaseFailureReason { PaymentDeclined }
+    public enum InitializationFailureReason { }
 
     public interface IStoreListener
     {
@@ -114,10 +114,11 @@ namespace UnityEngine.Purchasing
 
         public T GetExtension<T>() where T : IStoreExtension { return this is T t ? t : default(T); }
 
+        // The restore succeeds and finds nothing: no ProcessPurchase follows.
         public void RestoreTransactions(Action<bool> callback)
         {
             Debug.Log("Store: restore found nothing");
-            callback(false);
+            callback(true);
         }
     }
 }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Additive }
 
     public static class SceneManager
     {
@@ -28,6 +28,12 @@ namespace UnityEngine.SceneManagement
         {
             foreach (AsyncOperation op in _loading) op.isDone = true;
             _loading.Clear();
+        }
+
+        internal static void Reset()
+        {
+            FinishLoads();
+            _scenes.Clear();
         }
     }
 }

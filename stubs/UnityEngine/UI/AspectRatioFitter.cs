@@ -3,7 +3,7 @@ namespace UnityEngine.UI
 {
     public class AspectRatioFitter : MonoBehaviour
     {
-        public enum AspectMode { None, WidthControlsHeight, HeightControlsWidth, FitInParent, EnvelopeParent }
+        public enum AspectMode { HeightControlsWidth }
         public AspectMode aspectMode;
         public float aspectRatio = 1f;
     }

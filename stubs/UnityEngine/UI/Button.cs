@@ -16,7 +16,6 @@ namespace UnityEngine.UI
             private List<Action> _calls { get { return _list ?? (_list = new List<Action>()); } }
             public void AddListener(Action call) { _calls.Add(call); }
             public void RemoveListener(Action call) { _calls.Remove(call); }
-            public void RemoveAllListeners() { _calls.Clear(); }
             public void Invoke() { foreach (var c in _calls.ToArray()) c(); }
         }
     }
