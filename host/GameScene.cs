@@ -70,21 +70,23 @@ public static class GameScene
     static T Add<T>(GameObject pGo, params object[] pFields) where T : Component
     {
         T component = pGo.GetComponent<T>() ?? pGo.AddComponent<T>();
+        SetFields(component, pFields);
+        return component;
+    }
+
+    static void SetFields(object pTarget, object[] pFields)
+    {
         for (int i = 0; i < pFields.Length; i += 2)
         {
-            Wiring.Set(component, (string)pFields[i], pFields[i + 1]);
+            Wiring.Set(pTarget, (string)pFields[i], pFields[i + 1]);
         }
-        return component;
     }
 
     static T Asset<T>(string pName, params object[] pFields) where T : ScriptableObject
     {
         T asset = ScriptableObject.CreateInstance<T>();
         asset.name = pName;
-        for (int i = 0; i < pFields.Length; i += 2)
-        {
-            Wiring.Set(asset, (string)pFields[i], pFields[i + 1]);
-        }
+        SetFields(asset, pFields);
         return asset;
     }
 

@@ -24,17 +24,25 @@ public class AssetsData
 		_unlockedItems = ParseItems(PlayerPrefs.GetString(UnlockedKey, ""));
 	}
 
-	public CharacterCustomizationItem GetItem(CustomizationType pType, int pId)
+	/// <summary>
+	/// The catalogue of one customization type.
+	/// </summary>
+	public CharacterCustomizationItems GetCatalogue(CustomizationType pType)
 	{
 		switch (pType)
 		{
-			case CustomizationType.Helmet: return FindEntry(_allItems.AllHelmets, pId);
-			case CustomizationType.HelmetAttachment: return FindEntry(_allItems.AllHelmetAttachments, pId);
-			case CustomizationType.Eyes: return FindEntry(_allItems.AllEyes, pId);
-			case CustomizationType.Nose: return FindEntry(_allItems.AllNoses, pId);
-			case CustomizationType.Mouth: return FindEntry(_allItems.AllMouths, pId);
+			case CustomizationType.Helmet: return _allItems.AllHelmets;
+			case CustomizationType.HelmetAttachment: return _allItems.AllHelmetAttachments;
+			case CustomizationType.Eyes: return _allItems.AllEyes;
+			case CustomizationType.Nose: return _allItems.AllNoses;
+			case CustomizationType.Mouth: return _allItems.AllMouths;
 		}
 		return null;
+	}
+
+	public CharacterCustomizationItem GetItem(CustomizationType pType, int pId)
+	{
+		return FindEntry(GetCatalogue(pType), pId);
 	}
 
 	// Unlike CharacterCustomizationItems.GetEntry, a miss neither logs nor throws.

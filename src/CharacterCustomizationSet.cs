@@ -17,4 +17,18 @@ public class CharacterCustomizationSet
 		CharacterCustomizationItem item;
 		return _items.TryGetValue(pType, out item) ? item : null;
 	}
+
+	/// <summary>
+	/// The set's items in CustomizationType order.
+	/// </summary>
+	public List<CharacterCustomizationItem> GetItems()
+	{
+		List<CharacterCustomizationItem> items = new List<CharacterCustomizationItem>();
+		foreach (CustomizationType type in System.Enum.GetValues(typeof(CustomizationType)))
+		{
+			CharacterCustomizationItem item = GetItem(type);
+			if (item != null) items.Add(item);
+		}
+		return items;
+	}
 }

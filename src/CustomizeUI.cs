@@ -79,8 +79,7 @@ public class CustomizeUI : CanvasUI
     /// </summary>
     private void StepItem(CustomizationType pType)
     {
-        AllCustomizationItems all = _gameData.AllItems;
-        List<CharacterCustomizationItem> entries = new[] { all.AllHelmets, all.AllHelmetAttachments, all.AllEyes, all.AllNoses, all.AllMouths }[(int)pType].Entries;
+        List<CharacterCustomizationItem> entries = _gameData.AssetsData.GetCatalogue(pType).Entries;
         CharacterCustomizationSet set = _gameData.SetData.GetActiveSet();
         CharacterCustomizationItem current = set.GetItem(pType);
         int start = current == null ? -1 : entries.FindIndex(pEntry => pEntry.Id == current.Id);
@@ -108,13 +107,9 @@ public class CustomizeUI : CanvasUI
     {
         SetData sets = _gameData.SetData;
         CharacterCustomizationSet copy = new CharacterCustomizationSet();
-        foreach (CustomizationType type in Enum.GetValues(typeof(CustomizationType)))
+        foreach (CharacterCustomizationItem item in sets.GetActiveSet().GetItems())
         {
-            CharacterCustomizationItem item = sets.GetActiveSet().GetItem(type);
-            if (item != null)
-            {
-                copy.SetItem(item);
-            }
+            copy.SetItem(item);
         }
         sets.StoreSet(copy);
         sets.SetActiveSet(sets.GetSets().Count - 1);

@@ -3,7 +3,6 @@
 /// </summary>
 public class GameData
 {
-	public AllCustomizationItems AllItems { get; private set; }
 	public AssetsData AssetsData { get; private set; }
 	public SetData SetData { get; private set; }
 	public GiftData GiftData { get; private set; }
@@ -12,7 +11,6 @@ public class GameData
 
 	public GameData(AllCustomizationItems pItems)
 	{
-		AllItems = pItems;
 		AssetsData = new AssetsData(pItems);
 		SetData = new SetData(AssetsData);
 		GiftData = new GiftData(AssetsData);

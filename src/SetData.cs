@@ -64,13 +64,7 @@ public class SetData
 		List<string> texts = new List<string>();
 		foreach (CharacterCustomizationSet set in _sets)
 		{
-			List<CharacterCustomizationItem> items = new List<CharacterCustomizationItem>();
-			foreach (CustomizationType type in System.Enum.GetValues(typeof(CustomizationType)))
-			{
-				CharacterCustomizationItem item = set.GetItem(type);
-				if (item != null) items.Add(item);
-			}
-			texts.Add(AssetsData.ToText(items) + ";");
+			texts.Add(AssetsData.ToText(set.GetItems()) + ";");
 		}
 		PlayerPrefs.SetString(SetsKey, string.Concat(texts));
 		PlayerPrefs.Save();

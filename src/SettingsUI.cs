@@ -127,10 +127,9 @@ public class SettingsUI : CanvasUI
             return null;
         }
 
-        AllCustomizationItems all = _gameData.AllItems;
-        foreach (CharacterCustomizationItems items in new[] { all.AllHelmets, all.AllHelmetAttachments, all.AllEyes, all.AllNoses, all.AllMouths })
+        foreach (CustomizationType type in Enum.GetValues(typeof(CustomizationType)))
         {
-            CharacterCustomizationItem item = items.GetEntryFromUnlockCode(pCode);
+            CharacterCustomizationItem item = _gameData.AssetsData.GetCatalogue(type).GetEntryFromUnlockCode(pCode);
             if (item != null)
             {
                 return item;

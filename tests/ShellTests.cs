@@ -84,7 +84,7 @@ public class ShellTests
     public void UnlockCodeQueuesAnUnownedItem()
     {
         GameData data = Data();
-        data.AssetsData.UnlockItem(data.AllItems.AllHelmets.Entries[0]);
+        data.AssetsData.UnlockItem(data.AssetsData.GetCatalogue(CustomizationType.Helmet).Entries[0]);
         var settings = Make<SettingsUI>();
         settings.Init(new PukkIAP(data), data);
         Text said = Wiring.Get<Text>(settings, "_codeText");
@@ -94,7 +94,7 @@ public class ShellTests
             Wiring.Get<Button>(settings, "_codeButton").onClick.Invoke();
             Assert.Equal(ScriptLocalization.Get(term), said.text);
         }
-        Assert.Same(data.AllItems.AllMouths.Entries[1], Assert.Single(data.GiftData.GetAllUnopenedGifts()));
+        Assert.Same(data.AssetsData.GetCatalogue(CustomizationType.Mouth).Entries[1], Assert.Single(data.GiftData.GetAllUnopenedGifts()));
     }
 
     [Fact]
