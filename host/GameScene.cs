@@ -491,7 +491,7 @@ public static class GameScene
     {
         GameObject go = Obj("CustomizeState");
         GameObject cameras = Obj("CustomizeCameras", go.transform, false);
-        PukkVisual visual = Visual("CustomizePukk", go.transform);
+        PukkVisual visual = Visual("CustomizePukk", null);
         return Add<CustomizeState>(go, "_cameraContainer", cameras,
             "_pukkCustomization", Add<PukkCustomization>(visual.gameObject, "_visual", visual),
             "_cameraPanel", Add<CinemachineVirtualCamera>(Obj("CameraPanel", cameras.transform)),

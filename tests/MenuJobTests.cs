@@ -33,7 +33,11 @@ public class MenuJobTests : HostSession
         Assert.NotNull(GameObject.Find("CameraPanel"));
         Do("click CustomizeBack");
         Assert.Contains("[SplashScreen]", Screen);
-        Do("click SplashCustomize", "click CustomizePlay", "wait 2");
+        Do("click SplashCustomize");
+        Assert.Contains("CustomizePukk wears: Helmet_1, HelmetAttachment_1, Eyes_2, Nose_1, Mouth_1\n", Screen);
+        Do("click CustomizeEyes");
+        Assert.Contains("CustomizePukk wears: Helmet_1, HelmetAttachment_1, Eyes_1, Nose_1, Mouth_1\n", Screen);
+        Do("click CustomizePlay", "wait 2");
         Assert.Contains("[InputScreen]", Screen);
         Assert.DoesNotContain("[CustomizeScreen]", Screen);
     }
