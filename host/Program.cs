@@ -189,8 +189,8 @@ public static class Program
     }
 
     /// <summary>
-    /// What is on screen: the shown canvases of the top layer with their active buttons, texts and
-    /// fields, the covered ones by name, and what the shown pukks wear.
+    /// What is on screen: the shown canvases of the top layer with their active buttons, texts,
+    /// fields and images with a sprite, the covered ones by name, and what the shown pukks wear.
     /// </summary>
     public static string Show()
     {
@@ -214,6 +214,8 @@ public static class Program
                 if (button != null) lines.AppendLine("  button " + t.name + (button.interactable ? "" : " (disabled)"));
                 if (text != null && !string.IsNullOrEmpty(text.text)) lines.AppendLine("  text " + t.name + ": " + text.text);
                 if (field != null) lines.AppendLine("  field " + t.name + ": " + field.text);
+                Image image = t.GetComponent<Image>();
+                if (image != null && image.sprite != null) lines.AppendLine("  image " + t.name + ": " + image.sprite.name);
             }
             if (lines.Length > 0) result.Append("[" + canvas.name + "]\n" + lines);
         }

@@ -80,7 +80,7 @@ public class StartJobTests : HostSession
         UseNewDataDir();
         Launch(Message(1, "url", "https://example.org/news", false));
         Assert.Contains("[ServerMessageScreen]", Screen);
-        Assert.Equal("blank", Object.FindObjectOfType<ImageFromServer>().GetComponent<UnityEngine.UI.Image>().sprite.name);
+        Assert.Contains("  image MessageImage: blank\n", Screen);
         Do("click MessageAction");
         Assert.Equal("https://example.org/news", Application.LastOpenedUrl);
         Assert.DoesNotContain("[ServerMessageScreen]", Screen);
