@@ -200,15 +200,15 @@ public static class GameScene
         CustomizationType nose = CustomizationType.Nose;
         CustomizationType mouth = CustomizationType.Mouth;
         CharacterCustomizationItems helmets = Catalogue("AllHelmets", Item(helmet, 1, "classic"), Item(helmet, 2, "viking", 1),
-            Item(helmet, 3, "knight", 2), Item(helmet, 4, "racer", 3), Item(helmet, 5, "astro", 1), Item(helmet, 6, "pirate", 2),
-            Item(helmet, 67, "golden", 4), Item(helmet, 93, "secret", 3));
+            Item(helmet, 3, "knight", 2), Item(helmet, 4, "racer", 3), Item(helmet, 5, "astro", 1), Item(helmet, 6, "", 2),
+            Item(helmet, 67, "", 4), Item(helmet, 93, "secret", 3));
         CharacterCustomizationItems attachments = Catalogue("AllHelmetAttachments", Item(attachment, 1, "none"),
-            Item(attachment, 2, "horns", 1), Item(attachment, 3, "antenna", 2), Item(attachment, 4, "feather", 3));
+            Item(attachment, 2, "horns", 1), Item(attachment, 3, "antenna", 2), Item(attachment, 4, "", 3));
         CharacterCustomizationItems allEyes = Catalogue("AllEyes", Item(eyes, 1, "round"), Item(eyes, 2, "sleepy"),
-            Item(eyes, 3, "angry"), Item(eyes, 4, "starry"));
-        CharacterCustomizationItems noses = Catalogue("AllNoses", Item(nose, 1, "button"), Item(nose, 2, "long"), Item(nose, 3, "clown"));
+            Item(eyes, 3, "angry"), Item(eyes, 4, ""));
+        CharacterCustomizationItems noses = Catalogue("AllNoses", Item(nose, 1, "button"), Item(nose, 2, "long"), Item(nose, 3, ""));
         CharacterCustomizationItems mouths = Catalogue("AllMouths", Item(mouth, 1, "smile"), Item(mouth, 2, "grin"),
-            Item(mouth, 3, "teeth"), Item(mouth, 47, "royal"));
+            Item(mouth, 3, "teeth"), Item(mouth, 47, ""));
         CharacterCustomizationColors itemColors = Asset<CharacterCustomizationColors>("ItemColors", "Colors",
             new List<Color> { Rgb(1f, 0.2f, 0.2f), Rgb(0.2f, 0.4f, 1f), Rgb(0.2f, 0.8f, 0.3f), Rgb(1f, 0.8f, 0.1f), Rgb(1f, 0.84f, 0f) });
         CharacterCustomizationColors skinColors = Asset<CharacterCustomizationColors>("SkinAndNoseColors", "Colors",

@@ -52,6 +52,8 @@ public class MenuJobTests : HostSession
         Assert.True(MasterAudio.PlaylistsMuted);
         Do("click RestoreButton");
         Assert.Contains("text RestoreText: Restore failed.", Screen);
+        Do("type CodeField golden", "click CodeSubmit");
+        Assert.Contains("text CodeText: Unknown code.", Screen);
         Do("type CodeField SECRET", "click CodeSubmit");
         Assert.Contains("text CodeText: Code accepted", Screen);
         Assert.Equal(93, Data.GiftData.GetAllUnopenedGifts()[0].Id);
