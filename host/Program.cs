@@ -166,6 +166,10 @@ public static class Program
         {
             handler.OnPointerDown(new PointerEventData());
         }
+        foreach (IPointerUpHandler handler in pTarget.GetComponents<IPointerUpHandler>())
+        {
+            handler.OnPointerUp(new PointerEventData());
+        }
         Button button = pTarget.GetComponent<Button>();
         if (button != null && button.interactable)
         {

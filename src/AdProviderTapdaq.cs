@@ -34,6 +34,7 @@ public class AdProviderTapdaq : AdProvider
         // callbacks.
         if (Application.platform == RuntimePlatform.Android)
         {
+            StopTimeoutRoutine();
             _timeoutRoutine = StartCoroutine(VideoAdTimeoutRoutine());
         }
     }
@@ -45,6 +46,7 @@ public class AdProviderTapdaq : AdProvider
         Tapdaq.AdManager.LoadRewardedVideo();
         if (Application.platform == RuntimePlatform.Android)
         {
+            StopTimeoutRoutine();
             _timeoutRoutine = StartCoroutine(VideoAdTimeoutRoutine());
         }
     }
@@ -164,10 +166,16 @@ public class AdProviderTapdaq : AdProvider
     }
 
     /// <summary>
-    /// Stops the timeout first, so this request is not also failed by it.
+    /// Stops the timeout first, so this request is not also failed by it. A banner raises no
+    /// failure and keeps a pending video's timeout, since OnExtAdFailed is read as the video's.
     /// </summary>
     void HandleAdNotAvailable(Tapdaq.TDAdEvent pEvent)
     {
+        if (pEvent.GetTypeOfEvent() == Tapdaq.TDAdType.BANNER)
+        {
+            return;
+        }
+
         StopTimeoutRoutine();
 
         if (this.OnExtAdFailed != null)
@@ -183,6 +191,11 @@ public class AdProviderTapdaq : AdProvider
 
     void HandleTapdacAdError(Tapdaq.TDAdEvent e)
     {
+        if (e.GetTypeOfEvent() == Tapdaq.TDAdType.BANNER)
+        {
+            return;
+        }
+
         StopTimeoutRoutine();
 
         if (this.OnExtAdFailed != null)

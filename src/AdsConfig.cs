@@ -27,8 +27,8 @@ public class AdsConfig : ScriptableObject
     internal MidavikAd GetRandomMidavikAdInstance()
     {
         // Picks one ad config by weight. Random.Range with int bounds excludes the max, so
-        // totalMidavikAdWeight + 1 lets the roll reach the full total; a roll of 0 goes to the
-        // first entry even if its weight is 0.
+        // totalMidavikAdWeight + 1 lets the roll reach the full total; the roll starts at 1, so an
+        // entry of weight 0 is never picked.
         List<int> midavikAdWeights = new List<int>();
         int totalMidavikAdWeight = 0;
 
@@ -45,8 +45,8 @@ public class AdsConfig : ScriptableObject
         int randomMidavikAdIndex = 0;
         int currentWEight = 0;
         
-        // Example: weights 10, 30 give a roll in 0..40; 0..10 picks index 0, 11..40 picks index 1.
-        int randomWeight = Random.Range(0, totalMidavikAdWeight + 1);
+        // Example: weights 10, 30 give a roll in 1..40; 1..10 picks index 0, 11..40 picks index 1.
+        int randomWeight = Random.Range(1, totalMidavikAdWeight + 1);
 
         for(randomMidavikAdIndex = 0; randomMidavikAdIndex < midavikAdWeights.Count; randomMidavikAdIndex++)
         {

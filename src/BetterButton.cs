@@ -8,7 +8,7 @@ using UnityEngine.UI;
 /// Reports pointer-down straight away instead of waiting for a click on release.
 /// </summary>
 [RequireComponent(typeof(Button))]
-public class BetterButton : MonoBehaviour, IPointerDownHandler
+public class BetterButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 {
     public Action OnButtonDown;
     private bool _downThisFrame;
@@ -47,6 +47,12 @@ public class BetterButton : MonoBehaviour, IPointerDownHandler
         }
         _buttonDown = true;
         _downThisFrame = true;
+    }
+
+    public void OnPointerUp(PointerEventData eventData)
+    {
+        _buttonDown = false;
+        _upThisFrame = true;
     }
 
     /// <summary>

@@ -40,6 +40,9 @@ public class FeelGoodMidavikAd : MidavikAd
 
     void OnDestroy()
     {
-        AdProvider.instance.HideBannerAd();
+        if (AdProvider.instance != null)
+        {
+            AdProvider.instance.HideBannerAd();
+        }
     }
 }

@@ -46,7 +46,7 @@ public class GeneralMidavikAd : MidavikAd
 
     void OnDestroy()
     {
-        if (_showBanner)
+        if (_showBanner && AdProvider.instance != null)
         {
             AdProvider.instance.HideBannerAd();
         }

@@ -10,6 +10,11 @@ public class ImageFromServer : MonoBehaviour
 		OnRemoteSettingsUpdated();
 		RemoteSettings.Updated += OnRemoteSettingsUpdated;
 	}
+
+	private void OnDestroy()
+	{
+		RemoteSettings.Updated -= OnRemoteSettingsUpdated;
+	}
 	
 	private void OnRemoteSettingsUpdated()
 	{

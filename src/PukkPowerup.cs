@@ -25,6 +25,7 @@ public class PukkPowerup : MonoBehaviour
     PowerupSettings _inventoryPowerup;
     PowerupSettings _activePowerup;
     int _collisionOverridesLeft;
+    Coroutine _timerRoutine;
 
     public PowerupSettings InventoryPowerup { get { return _inventoryPowerup; } }
     public PowerupSettings ActivePowerup { get { return _activePowerup; } }
@@ -63,6 +64,7 @@ public class PukkPowerup : MonoBehaviour
 	{
         if(_inventoryPowerup != null)
         {
+            FinishActivePowerup();
             _modifiers.ApplyPowerup(_inventoryPowerup);
 
 			_activePowerup = _inventoryPowerup;
@@ -78,7 +80,7 @@ public class PukkPowerup : MonoBehaviour
 			// A nonzero duration wins; the hit count applies only when the duration is zero.
 			if (_activePowerup.Duration != 0.0f)
 			{
-                StartCoroutine(DisablePowerupTimer(_activePowerup.Duration));
+                _timerRoutine = StartCoroutine(DisablePowerupTimer(_activePowerup.Duration));
 			}
             else if (_activePowerup.CollisionAmount > 0)
             {
@@ -121,6 +123,12 @@ public class PukkPowerup : MonoBehaviour
         // twice.
         if (_activePowerup == null)
             return;
+
+        if (_timerRoutine != null)
+        {
+            StopCoroutine(_timerRoutine);
+            _timerRoutine = null;
+        }
 
         _modifiers.OnOverrideUsed -= HandleOverrideUsed;
         _modifiers.ResetModifiers();

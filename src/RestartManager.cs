@@ -152,7 +152,7 @@ public class RestartManager : MonoBehaviour
 
 		int i = 0;
 		int itemsumm = 0;
-		int randomNumdber = Random.Range(0, totalRate + 1);
+		int randomNumdber = Random.Range(1, totalRate + 1);
 		
 		for (i = 0; i < rates.Count; i++)
 		{

@@ -19,6 +19,7 @@ public class TutorialPointer : MonoBehaviour {
 
     public void Show() {
     	gameObject.SetActive(true);
+        LeanTween.cancel(_handImage.gameObject);
         _handImage.transform.position = _defaultPosition;
 
         _toPosition = _handImage.transform.localPosition;

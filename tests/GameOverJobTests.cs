@@ -154,6 +154,17 @@ public class GameOverJobTests : HostSession
         Assert.Contains("[PremiumScreen]", Screen);
         Do("click PremiumClose");
         Assert.DoesNotContain("[GameOverScreen]", Screen);
+
+        // A banner that is not available while a video loads fails nothing; the video shows.
+        int failed = 0, closed = 0;
+        AdProvider.instance.OnExtAdFailed += () => failed++;
+        AdProvider.instance.OnVideoAdClosed += () => closed++;
+        AdProvider.instance.ShowBannerAdBottom();
+        Tapdaq.AdManager.StubAdsAvailable = true;
+        AdProvider.instance.ShowVideoScreen();
+        Do("wait 6");
+        Assert.Equal(0, failed);
+        Assert.Equal(1, closed);
     }
 
     [Fact]

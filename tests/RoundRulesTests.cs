@@ -124,6 +124,33 @@ public class RoundRulesTests
     }
 
     [Fact]
+    public void ANewPowerupEndsTheActiveOneWithItsEffectTimerAndCount()
+    {
+        PowerupSettings slow = ScriptableObject.CreateInstance<PowerupSettings>();
+        slow.Duration = 1f;
+        slow.EffectPrefab = new GameObject("Effect");
+        Trigger(slow);
+        StubEngine.Step(0.6f);
+        Trigger(slow);
+        StubEngine.Step(0.1f);
+        Assert.Single(_pukk.GetComponentsInChildren<Transform>(), t => t.name == "Effect(Clone)");
+        StubEngine.Step(0.5f);
+        Assert.NotNull(_pukk.Powerup.ActivePowerup);
+
+        PowerupSettings shield = ScriptableObject.CreateInstance<PowerupSettings>();
+        shield.CollisionOverrides = new List<CollisionOverride>
+        {
+            new CollisionOverride { FromCollision = CollisionType.DeathFront, ToCollision = CollisionType.Front }
+        };
+        shield.CollisionAmount = 2;
+        Trigger(shield);
+        Trigger(shield);
+        for (int i = 0; i < 2; i++) { AddBlockAhead(BlockType.Solid); }
+        StubEngine.Step(0.1f);
+        Assert.Equal(new[] { CollisionType.Front, CollisionType.Front }, _hits);
+    }
+
+    [Fact]
     public void BoostRaisesSpeedUpToMaxAndFrictionBringsItBack()
     {
         int boosts = 0;

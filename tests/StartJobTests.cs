@@ -97,6 +97,11 @@ public class StartJobTests : HostSession
         Assert.Single(Data.GiftData.GetAllUnopenedGifts());
         Do("click MessageAction", "click GiftBox");
         Assert.Contains("Helmet_4", Screen);
+
+        // Settings that arrive after the message image is gone leave it alone.
+        Object.Destroy(GameObject.Find("MessageImage"));
+        Do("wait 0.1");
+        RemoteSettings.LoadJson(Message(4, "information", "", false));
     }
 
     [Fact]
@@ -139,6 +144,7 @@ public class StartJobTests : HostSession
         Assert.NotNull(GameObject.Find("TutorialPointer"));
         Assert.Contains("IntroTutorialText", Screen);
         Do("click SpeedButton", "click SpeedButton", "wait 1");
+        Assert.False(Object.FindObjectOfType<BetterButton>().ButtonDown);
         Assert.DoesNotContain("Tutorial complete!", Screen);
         Assert.False(Data.LevelData.HasCompletedFirstTutorial());
         Do("click SpeedButton", "wait 1");

@@ -52,6 +52,7 @@ public static class LeanTween
     }
 
     public static void cancel(int uniqueId) { _tweens.RemoveAll(t => t.id == uniqueId); }
+    public static void cancel(GameObject gameObject) { _tweens.RemoveAll(t => t.Target == gameObject); }
 
     public static bool isTweening(RectTransform rectTransform)
     {
