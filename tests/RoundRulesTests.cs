@@ -64,6 +64,18 @@ public class RoundRulesTests
         _pukk.Powerup.TriggerPowerup();
     }
 
+    // Turns two head-on deaths into front hits.
+    static PowerupSettings Shield()
+    {
+        PowerupSettings shield = ScriptableObject.CreateInstance<PowerupSettings>();
+        shield.CollisionOverrides = new List<CollisionOverride>
+        {
+            new CollisionOverride { FromCollision = CollisionType.DeathFront, ToCollision = CollisionType.Front }
+        };
+        shield.CollisionAmount = 2;
+        return shield;
+    }
+
     [Fact]
     public void LevelCompletesWhenEveryObjectiveIsMetByFirstHits()
     {
@@ -92,12 +104,7 @@ public class RoundRulesTests
     [Fact]
     public void CollisionOverrideTurnsHeadOnDeathIntoHitUntilUsedUp()
     {
-        PowerupSettings shield = ScriptableObject.CreateInstance<PowerupSettings>();
-        shield.CollisionOverrides = new List<CollisionOverride>
-        {
-            new CollisionOverride { FromCollision = CollisionType.DeathFront, ToCollision = CollisionType.Front }
-        };
-        shield.CollisionAmount = 2;
+        PowerupSettings shield = Shield();
         Trigger(shield);
         for (int i = 0; i < 3; i++) { AddBlockAhead(BlockType.Solid); }
 
@@ -137,12 +144,7 @@ public class RoundRulesTests
         StubEngine.Step(0.5f);
         Assert.NotNull(_pukk.Powerup.ActivePowerup);
 
-        PowerupSettings shield = ScriptableObject.CreateInstance<PowerupSettings>();
-        shield.CollisionOverrides = new List<CollisionOverride>
-        {
-            new CollisionOverride { FromCollision = CollisionType.DeathFront, ToCollision = CollisionType.Front }
-        };
-        shield.CollisionAmount = 2;
+        PowerupSettings shield = Shield();
         Trigger(shield);
         Trigger(shield);
         for (int i = 0; i < 2; i++) { AddBlockAhead(BlockType.Solid); }
