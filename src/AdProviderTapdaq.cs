@@ -113,8 +113,8 @@ public class AdProviderTapdaq : AdProvider
     {
         Tapdaq.TDCallbacks.AdAvailable += HandleAdAvailable;
         Tapdaq.TDCallbacks.AdNotAvailable += HandleAdNotAvailable;
-        Tapdaq.TDCallbacks.AdError += HandleTapdacAdError;
-        Tapdaq.TDCallbacks.AdClosed += HandleTapdacVideoAdClosed;
+        Tapdaq.TDCallbacks.AdError += HandleTapdaqAdError;
+        Tapdaq.TDCallbacks.AdClosed += HandleTapdaqVideoAdClosed;
         Tapdaq.TDCallbacks.AdDidDisplay += HandleAdDidDisplay;
         Tapdaq.TDCallbacks.AdWillDisplay += HandleAdWillDisplay;
     }
@@ -123,8 +123,8 @@ public class AdProviderTapdaq : AdProvider
     {
         Tapdaq.TDCallbacks.AdAvailable -= HandleAdAvailable;
         Tapdaq.TDCallbacks.AdNotAvailable -= HandleAdNotAvailable;
-        Tapdaq.TDCallbacks.AdError -= HandleTapdacAdError;
-        Tapdaq.TDCallbacks.AdClosed -= HandleTapdacVideoAdClosed;
+        Tapdaq.TDCallbacks.AdError -= HandleTapdaqAdError;
+        Tapdaq.TDCallbacks.AdClosed -= HandleTapdaqVideoAdClosed;
         Tapdaq.TDCallbacks.AdDidDisplay -= HandleAdDidDisplay;
         Tapdaq.TDCallbacks.AdWillDisplay -= HandleAdWillDisplay;
     }
@@ -189,7 +189,7 @@ public class AdProviderTapdaq : AdProvider
         StopTimeoutRoutine();
     }
 
-    void HandleTapdacAdError(Tapdaq.TDAdEvent e)
+    void HandleTapdaqAdError(Tapdaq.TDAdEvent e)
     {
         if (e.GetTypeOfEvent() == Tapdaq.TDAdType.BANNER)
         {
@@ -207,7 +207,7 @@ public class AdProviderTapdaq : AdProvider
     /// <summary>
     /// Closing also stops any timeout still running.
     /// </summary>
-    void HandleTapdacVideoAdClosed(Tapdaq.TDAdEvent e)
+    void HandleTapdaqVideoAdClosed(Tapdaq.TDAdEvent e)
     {
         StopTimeoutRoutine();
 

@@ -43,15 +43,15 @@ public class AdsConfig : ScriptableObject
         }
         
         int randomMidavikAdIndex = 0;
-        int currentWEight = 0;
+        int currentWeight = 0;
         
         // Example: weights 10, 30 give a roll in 1..40; 1..10 picks index 0, 11..40 picks index 1.
         int randomWeight = Random.Range(1, totalMidavikAdWeight + 1);
 
         for(randomMidavikAdIndex = 0; randomMidavikAdIndex < midavikAdWeights.Count; randomMidavikAdIndex++)
         {
-            currentWEight += midavikAdWeights[randomMidavikAdIndex];
-            if (currentWEight >= randomWeight)
+            currentWeight += midavikAdWeights[randomMidavikAdIndex];
+            if (currentWeight >= randomWeight)
             {
                 break;
             }

@@ -23,7 +23,7 @@ public class ClearedLevelPanel : MonoBehaviour {
     [SerializeField]
     private ParticleSystem _stampParticles;
 
-    private Coroutine _animateStampCoroutime;
+    private Coroutine _animateStampCoroutine;
 
     private bool _isVisible = false;
 
@@ -38,8 +38,8 @@ public class ClearedLevelPanel : MonoBehaviour {
         _stampImage.gameObject.SetActive(false);
         // The handle is kept after stopping, so later calls may stop a coroutine that has already
         // finished.
-        if ( _animateStampCoroutime != null ) {
-            StopCoroutine(_animateStampCoroutime);
+        if ( _animateStampCoroutine != null ) {
+            StopCoroutine(_animateStampCoroutine);
         }
     }
 
@@ -60,7 +60,7 @@ public class ClearedLevelPanel : MonoBehaviour {
         // The typewriter callback can arrive after Hide, so the stamp only starts while the panel
         // is still marked visible.
         if ( _isVisible ) {
-            _animateStampCoroutime = StartCoroutine(AnimateStamp());
+            _animateStampCoroutine = StartCoroutine(AnimateStamp());
         }
     }
 

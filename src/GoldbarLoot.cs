@@ -72,7 +72,7 @@ public class GoldbarLootConfig : ScriptableObject
     /// Collects every segment at or below the level, not only the current one, so earlier items
     /// stay in the pool.
     /// </summary>
-    private List<CharacterCustomizationItem> GetAllNotOwnedItemsUpIntilLevel(int pGoldLevel, List<CharacterCustomizationItem> pAlreadyOwnedItems, bool pPremium)
+    private List<CharacterCustomizationItem> GetAllNotOwnedItemsUpUntilLevel(int pGoldLevel, List<CharacterCustomizationItem> pAlreadyOwnedItems, bool pPremium)
     {
         List<CharacterCustomizationItem> result = new List<CharacterCustomizationItem>();
 
@@ -114,7 +114,7 @@ public class GoldbarLootConfig : ScriptableObject
     {
 	    CharacterCustomizationItem result = null;
 
-	    bool hasUnownedPremiumItems = GetAllNotOwnedItemsUpIntilLevel(pGoldLevel, pOwnedItems, true).Count > 0;
+	    bool hasUnownedPremiumItems = GetAllNotOwnedItemsUpUntilLevel(pGoldLevel, pOwnedItems, true).Count > 0;
 	    if (hasUnownedPremiumItems)
 	    {
 		    GoldbarLootSegment segment = GetSegment(pGoldLevel);
@@ -122,7 +122,7 @@ public class GoldbarLootConfig : ScriptableObject
 		    bool getPremiumItem = Extensions.GetRandomBoolean(segment.PremiumChance);
 		    if (getPremiumItem)
 		    {
-			    List<CharacterCustomizationItem> availableItems = GetAllNotOwnedItemsUpIntilLevel(pGoldLevel, pOwnedItems, true);
+			    List<CharacterCustomizationItem> availableItems = GetAllNotOwnedItemsUpUntilLevel(pGoldLevel, pOwnedItems, true);
 			    if (availableItems.Count == 0)
 			    {
 				    Debug.LogError("Got zero random items");
@@ -154,7 +154,7 @@ public class GoldbarLootConfig : ScriptableObject
 		    result.Add(premiumItem);
 	    }
 
-	    List<CharacterCustomizationItem> availableItems = GetAllNotOwnedItemsUpIntilLevel(pGoldLevel, pOwnedItems, false);
+	    List<CharacterCustomizationItem> availableItems = GetAllNotOwnedItemsUpUntilLevel(pGoldLevel, pOwnedItems, false);
 	    if (availableItems.Count < leftAmount)
 	    {
 		    Debug.LogError("Not enough available items for gold level " + pGoldLevel + ". Actual amount is " + availableItems.Count);
@@ -316,7 +316,7 @@ public class GoldbarLootConfig : ScriptableObject
     }
 
     /// <summary>
-    /// Unlike GetAllNotOwnedItemsUpIntilLevel, this does not filter out owned items.
+    /// Unlike GetAllNotOwnedItemsUpUntilLevel, this does not filter out owned items.
     /// </summary>
     public List<CharacterCustomizationItem> GetItemsUpUntilLevel(int pGoldLevel, bool pIspremium)
     {
@@ -360,8 +360,8 @@ public class GoldbarLootConfig : ScriptableObject
     /// </summary>
     public bool HasEnoughItems(int pGoldLevel, List<CharacterCustomizationItem> pOwnedItems)
     {
-	    List<CharacterCustomizationItem> availableRegularItems = GetAllNotOwnedItemsUpIntilLevel(pGoldLevel, pOwnedItems, false);
-	    List<CharacterCustomizationItem> availablePremiumItems = GetAllNotOwnedItemsUpIntilLevel(pGoldLevel, pOwnedItems, true);
+	    List<CharacterCustomizationItem> availableRegularItems = GetAllNotOwnedItemsUpUntilLevel(pGoldLevel, pOwnedItems, false);
+	    List<CharacterCustomizationItem> availablePremiumItems = GetAllNotOwnedItemsUpUntilLevel(pGoldLevel, pOwnedItems, true);
 	
 	    return availableRegularItems.Count > 2 && availablePremiumItems.Count > 0;
     }

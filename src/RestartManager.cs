@@ -151,13 +151,13 @@ public class RestartManager : MonoBehaviour
 		}
 
 		int i = 0;
-		int itemsumm = 0;
-		int randomNumdber = Random.Range(1, totalRate + 1);
+		int itemSum = 0;
+		int randomNumber = Random.Range(1, totalRate + 1);
 		
 		for (i = 0; i < rates.Count; i++)
 		{
-			itemsumm += rates[i];
-			if (itemsumm >= randomNumdber)
+			itemSum += rates[i];
+			if (itemSum >= randomNumber)
 			{
 				break;
 			}
@@ -201,8 +201,8 @@ public class RestartManager : MonoBehaviour
 			case CommunicationProduct.MidavikAd:
 			AdProvider.instance.OnExtAdFailed += OnMidavikAdWithBannerFailed;
 
-			MidavikAd itatadeAd = _adsConfig.GetRandomMidavikAdInstance();
-			itatadeAd.OnClose += HandleMidavikAdClosed;
+			MidavikAd midavikAd = _adsConfig.GetRandomMidavikAdInstance();
+			midavikAd.OnClose += HandleMidavikAdClosed;
 			_gameData.ApplicationData.IncrementSeenAds();
 			break;
 			case CommunicationProduct.ExtVideoShort:

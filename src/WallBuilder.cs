@@ -241,8 +241,8 @@ public class WallBuilder : MonoBehaviour
         if(_lastWall == null)
             return true;
 
-        float distanceFlayed = Mathf.Abs(_lastWall.transform.localPosition.z);
-        bool isNewWallNeeded = distanceFlayed >= _wallLength;
+        float distanceTravelled = Mathf.Abs(_lastWall.transform.localPosition.z);
+        bool isNewWallNeeded = distanceTravelled >= _wallLength;
         return isNewWallNeeded;
     }
 }
