@@ -24,7 +24,7 @@ public class CoinLootState : State
 	{
 		_premiumPopupUI.Show(PremiumPopUpUI.PremiumType.Premiumbox);
 		// Subscribes on every click. The handler unsubscribes itself when the popup closes.
-		_premiumPopupUI.OnClosed += HandlePpOnClosed;
+		_premiumPopupUI.OnClosed += HandlePremiumPopupClosed;
 		_lootScene.DisableClick();
 	}
 
@@ -33,7 +33,7 @@ public class CoinLootState : State
 	/// so the boxes replay with premium enabled. Without the unsubscribe the handlers would be
 	/// added twice.
 	/// </summary>
-	private void HandlePpOnClosed()
+	private void HandlePremiumPopupClosed()
 	{
 		//Wait for IAP success
 		if (_gameData.ApplicationData.GetPaymentModel() == PaymentModel.Premium)
@@ -44,7 +44,7 @@ public class CoinLootState : State
 		}
 		
 		_lootScene.EnableClick();
-		_premiumPopupUI.OnClosed -= HandlePpOnClosed;
+		_premiumPopupUI.OnClosed -= HandlePremiumPopupClosed;
 	}
 
 	public override void Activate()

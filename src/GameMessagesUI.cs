@@ -52,7 +52,7 @@ public class GameMessagesUI : CanvasUI {
         _allowEndlessPopup = false;
     }
 
-    void HandleLevelComplete(Level obj) {
+    void HandleLevelComplete(Level pLevel) {
         _allowEndlessPopup = true;
     }
 

@@ -30,11 +30,11 @@ public class ImageFromServer : MonoBehaviour
 
 	private void showImage(string path)
 	{
-		var image = Resources.Load<Sprite>(path);
+		var sprite = Resources.Load<Sprite>(path);
 
-		if (image != null)
+		if (sprite != null)
 		{
-			GetComponent<Image>().sprite = image;
+			GetComponent<Image>().sprite = sprite;
 		}
 		else
 		{

@@ -6,7 +6,7 @@ public class SpeedButtonBounce : MonoBehaviour {
 	private Vector3 _defaultScale;
 
 	public Vector3 _bounceScale;
-	private int id;
+	private int _tweenId;
 
 	void Start () {
 		_defaultScale = button.transform.localScale;
@@ -15,8 +15,8 @@ public class SpeedButtonBounce : MonoBehaviour {
 	public void Bounce() {
 		// Cancels the previous bounce so rapid presses restart from the bounce scale instead of
 		// stacking tweens.
-		LeanTween.cancel(id);
+		LeanTween.cancel(_tweenId);
 		button.transform.localScale = _bounceScale;
-		id = LeanTween.scale(button, _defaultScale, 0.3f).setEase(LeanTweenType.easeOutBack).id;
+		_tweenId = LeanTween.scale(button, _defaultScale, 0.3f).setEase(LeanTweenType.easeOutBack).id;
 	}
 }

@@ -136,12 +136,12 @@ public class SplashState : State
 
         _messageData = RemoteSettings.GetString("varMessageData");
 
-        string t = RemoteSettings.GetString("varMessageType");
+        string messageType = RemoteSettings.GetString("varMessageType");
 
         // Type matching ignores case.
-        t = t.ToLower();
+        messageType = messageType.ToLower();
 
-        switch (t)
+        switch (messageType)
         {
             case "information":
                 HandleInformationMessage();
@@ -159,7 +159,7 @@ public class SplashState : State
                 break;
 
             default:
-                Debug.LogWarning("Unsupported message type " + t);
+                Debug.LogWarning("Unsupported message type " + messageType);
                 break;
         }
     }

@@ -70,14 +70,14 @@ public class WallBuilder : MonoBehaviour
         _lastWall = null;
 
         // A copy is iterated because ReturnWall removes entries from _activeWalls.
-        List<Wall> _walls = new List<Wall>();
-        _walls.AddRange(_activeWalls);
+        List<Wall> walls = new List<Wall>();
+        walls.AddRange(_activeWalls);
 
-        foreach (Wall w in _walls)
+        foreach (Wall w in walls)
         {
             ReturnWall(w);
         }
-        _walls.Clear();
+        walls.Clear();
         _activeWalls.Clear();
     }
 
