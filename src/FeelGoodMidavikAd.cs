@@ -24,8 +24,7 @@ public class FeelGoodMidavikAd : MidavikAd
         // ad.feelgood.message.7.
         var randomMessageIndex = UnityEngine.Random.Range(1, messageVariants + 1);
 
-        var text = ScriptLocalization.Get(_localizationPrefix + randomMessageIndex);
-        _text.text = text;
+        _text.text = ScriptLocalization.Get(_localizationPrefix + randomMessageIndex);
         
         _closeButton.onClick.AddListener(HandleCloseButtonClicked);
 

@@ -121,8 +121,7 @@ public class GameMessagesUI : CanvasUI {
     /// </summary>
     IEnumerator TutorialCompleteRoutine() {
 
-        string GameMessagesTutorialComplete = I2.Loc.ScriptLocalization.Get("gamemessages.tutorialcomplete");
-        _popupText.text = GameMessagesTutorialComplete;
+        _popupText.text = I2.Loc.ScriptLocalization.Get("gamemessages.tutorialcomplete");
         _popupTweener.TweenIn();
 
         yield return new WaitForSeconds(_popupDuration);
@@ -130,8 +129,7 @@ public class GameMessagesUI : CanvasUI {
         _popupTweener.TweenOut();
         
         yield return new WaitForSeconds(_getReadyDelay);
-        string GameMessagesPrepare = I2.Loc.ScriptLocalization.Get("gamemessages.prepare");
-        _popupText.text = GameMessagesPrepare;
+        _popupText.text = I2.Loc.ScriptLocalization.Get("gamemessages.prepare");
         _popupTweener.TweenIn();
 
         yield return new WaitForSeconds(_popupDuration);

@@ -66,7 +66,7 @@ public class GameOverUI : CanvasUI {
     internal void Start() {
         // Settings screen is looked up once at Start; the settings button depends on one being in
         // the scene.
-        _settingsUI = FindObjectOfType<SettingsUI>() as SettingsUI;
+        _settingsUI = FindObjectOfType<SettingsUI>();
 
         _restartLvl1Button.onClick.AddListener(HandleRestartLvl1ButtonClicked);
         _restartCurrentLvlButton.onClick.AddListener(HandleRestartCurrentLevelButtonClicked);
@@ -127,8 +127,7 @@ public class GameOverUI : CanvasUI {
 
         // Level 0 shows a plain play label instead of a level number.
         if ( pCurrentlevel == 0 ) {
-            string PlayButton = I2.Loc.ScriptLocalization.Get("gameover.playbutton");
-            _currentLevelText.text = PlayButton;
+            _currentLevelText.text = I2.Loc.ScriptLocalization.Get("gameover.playbutton");
             return;
         } 
 

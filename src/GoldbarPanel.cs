@@ -129,8 +129,7 @@ public class GoldbarPanel : MonoBehaviour {
         _noLootContainer.SetActive(true);
         _menuTweener.TweenIn();
 
-        string NoLootText = I2.Loc.ScriptLocalization.Get("gameover.noloot");
-        _noLootTypeWriter.TypeText(NoLootText);
+        _noLootTypeWriter.TypeText(I2.Loc.ScriptLocalization.Get("gameover.noloot"));
     }
 
 
@@ -191,8 +190,7 @@ public class GoldbarPanel : MonoBehaviour {
         float width = _goldbarImage.rectTransform.sizeDelta.x;
         float percentage = (float)pCurrent/(float)pTotal;
         float moveAmount = width-width*percentage;
-        Vector2 Pos = new Vector2(-moveAmount, _goldbarImage.transform.localPosition.y);
-        return Pos;
+        return new Vector2(-moveAmount, _goldbarImage.transform.localPosition.y);
     }
 
     /// <summary>
@@ -201,7 +199,6 @@ public class GoldbarPanel : MonoBehaviour {
     /// </summary>
     public static int GetWithdrawAmount(int pTotalPrice, int pCurrentBankAmount, int pCurrentLootAmount) {
         int NeededAmount = pTotalPrice-pCurrentLootAmount;
-        int Withdraw = Mathf.Min(NeededAmount, pCurrentBankAmount);
-        return Withdraw;
+        return Mathf.Min(NeededAmount, pCurrentBankAmount);
     }
 }

@@ -28,8 +28,7 @@ public static class Helpers
 	
 	public static void SetColorOnItem(Transform pItemTransform, Color pColor)
 	{
-		Transform newItem = pItemTransform;
-		MeshRenderer[] itemMeshRenderers = newItem.GetComponentsInChildren<MeshRenderer>(true);
+		MeshRenderer[] itemMeshRenderers = pItemTransform.GetComponentsInChildren<MeshRenderer>(true);
 		foreach (MeshRenderer itemR in itemMeshRenderers) {
 			if (itemR.name.Contains("_Head"))
 				continue;

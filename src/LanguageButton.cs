@@ -51,8 +51,7 @@ public class LanguageButton : MonoBehaviour
         }
 
         // The label shows the language name looked up from the code, not the code itself.
-        string value = LocalizationManager.GetLanguageFromCode(_languageCode);
-        _text.text = value;
+        _text.text = LocalizationManager.GetLanguageFromCode(_languageCode);
     }
 
     private void SetSelected()
