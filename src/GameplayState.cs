@@ -79,10 +79,6 @@ public class GameplayState : State
         _levelCompleteEffects.Init(_levelManager, _engine);
     }
 
-    public GameplayState() : base()
-    {
-    }
-
     private void HandleGameloopComplete(ApplicationState pNewState)
     {
         // Deactivate runs before OnStateComplete, so this state is already deactivated when the

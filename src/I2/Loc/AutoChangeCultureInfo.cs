@@ -4,10 +4,6 @@ namespace I2.Loc
 {
     public class AutoChangeCultureInfo : MonoBehaviour
     {
-        public AutoChangeCultureInfo()
-        {
-        }
-
         /// <summary>
         /// Culture changes follow the language only once this component has started.
         /// </summary>

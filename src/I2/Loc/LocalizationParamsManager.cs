@@ -7,10 +7,6 @@ namespace I2.Loc
         [SerializeField]
         public System.Collections.Generic.List<ParamValue> _Params = new System.Collections.Generic.List<ParamValue>();
 
-        public LocalizationParamsManager()
-        {
-        }
-
         /// <summary>
         /// Returns the first entry whose name matches, or null when none matches or _Params is
         /// null.

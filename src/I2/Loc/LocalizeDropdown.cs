@@ -7,10 +7,6 @@ namespace I2.Loc
 	{
         public System.Collections.Generic.List<string> _Terms = new System.Collections.Generic.List<string>();
 
-        public LocalizeDropdown()
-        {
-        }
-
         public void Start()
 		{
 			// Subscribed from Start to OnDestroy, so language changes arrive even while inactive;

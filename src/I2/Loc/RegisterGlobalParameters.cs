@@ -4,10 +4,6 @@ namespace I2.Loc
 {
     public class RegisterGlobalParameters : MonoBehaviour, ILocalizationParamsManager
     {
-        public RegisterGlobalParameters()
-        {
-        }
-
         public virtual void OnEnable()
         {
             // Registers once, then relocalizes everything so texts pick up this manager's

@@ -8,10 +8,6 @@ namespace I2.Loc
     {
         public string _Language;
 
-        public SetLanguage()
-        {
-        }
-
         void OnClick()
         {
             ApplyLanguage();
