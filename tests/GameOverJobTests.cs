@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 9 to 13 of the start issue (game over, restart rules, house ads, loot, gift), played through the host's commands.
+/// Game over, restart rules, house ads, loot and gift, played through the host's commands.
 /// </summary>
 public class GameOverJobTests : HostSession
 {

@@ -11,7 +11,7 @@ public class GameOverLootTests
     private readonly GoldbarLootConfig _loot = ScriptableObject.CreateInstance<GoldbarLootConfig>();
     private readonly List<CharacterCustomizationItem> _helmets = new();
     private GameData _data;
-    private AssetsData A => _data.AssetsData;
+    private AssetsData Assets => _data.AssetsData;
 
     public GameOverLootTests()
     {
@@ -49,45 +49,45 @@ public class GameOverLootTests
     [Fact]
     public void GameOverFillsTheBarFromTheBankAndLootEmptiesIt()
     {
-        A.SetCoins(50);
-        A.SetGoldbarAmount(30);
+        Assets.SetCoins(50);
+        Assets.SetGoldbarAmount(30);
         GameLoopManager loop = GameOverRig(out GameOverUI ui);
 
         loop.OnChangedState(GameLoopState.OutroTutorial, GameLoopState.GameOver);
-        Assert.Equal(0, A.GetCoins());
-        Assert.Equal(80, A.GetGoldbarAmount());
+        Assert.Equal(0, Assets.GetCoins());
+        Assert.Equal(80, Assets.GetGoldbarAmount());
 
         loop.OnChangedState(GameLoopState.GameOver, GameLoopState.NotGameLoop);
-        A.AddCoins(40);
+        Assets.AddCoins(40);
         loop.OnChangedState(GameLoopState.OutroTutorial, GameLoopState.GameOver);
-        Assert.Equal(20, A.GetCoins());
-        Assert.Equal(100, A.GetGoldbarAmount());
+        Assert.Equal(20, Assets.GetCoins());
+        Assert.Equal(100, Assets.GetGoldbarAmount());
 
         for (int i = 0; i < 30; i++) StubEngine.Step(0.1f);
         Wiring.Get<LootboxButton>(ui.GoldbarPanel, "_lootButton").GetComponent<Button>().onClick.Invoke();
-        Assert.Equal(0, A.GetGoldbarAmount());
-        Assert.Equal(1, A.GetGoldLevel());
-        Assert.Equal(3, A.GetCurrentLootBoxes().Count);
+        Assert.Equal(0, Assets.GetGoldbarAmount());
+        Assert.Equal(1, Assets.GetGoldLevel());
+        Assert.Equal(3, Assets.GetCurrentLootBoxes().Count);
     }
 
     [Fact]
     public void TooFewUnownedItemsGiveNoLootAndKeepTheBank()
     {
-        A.UnlockItem(_helmets[0]);
-        A.UnlockItem(_helmets[1]);
-        A.SetCoins(50);
+        Assets.UnlockItem(_helmets[0]);
+        Assets.UnlockItem(_helmets[1]);
+        Assets.SetCoins(50);
         GameLoopManager loop = GameOverRig(out GameOverUI ui);
 
         loop.OnChangedState(GameLoopState.OutroTutorial, GameLoopState.GameOver);
 
-        Assert.Equal(50, A.GetCoins());
+        Assert.Equal(50, Assets.GetCoins());
         Assert.True(Wiring.Get<GameObject>(ui.GoldbarPanel, "_noLootContainer").activeSelf);
     }
 
     [Fact]
     public void ALootVisitUnlocksOnlyTheOpenedBox()
     {
-        A.SetCurrentLootBoxes(_helmets.GetRange(0, 3));
+        Assets.SetCurrentLootBoxes(_helmets.GetRange(0, 3));
         CoinLootScene scene = TestObjects.Make<CoinLootScene>();
         Button[] boxes = Buttons(3);
         Wiring.Set(scene, "_boxButtons", boxes);
@@ -105,8 +105,8 @@ public class GameOverLootTests
         boxes[2].onClick.Invoke();
         Wiring.Get<Button>(scene, "_continueButton").onClick.Invoke();
 
-        Assert.Equal(new[] { A.GetHighlightedItem() }, A.GetUnlockedItems());
-        Assert.False(A.HasDueLootBoxes());
+        Assert.Equal(new[] { Assets.GetHighlightedItem() }, Assets.GetUnlockedItems());
+        Assert.False(Assets.HasDueLootBoxes());
         Assert.Equal(ApplicationState.Customize, next);
     }
 
@@ -115,8 +115,8 @@ public class GameOverLootTests
     [Fact]
     public void TheCustomizeStepSkipsLockedItemsAndSavesTheActiveSet()
     {
-        A.UnlockItem(_helmets[0]);
-        A.UnlockItem(_helmets[2]);
+        Assets.UnlockItem(_helmets[0]);
+        Assets.UnlockItem(_helmets[2]);
         CharacterCustomizationSet set = new();
         set.SetItem(_helmets[0]);
         _data.SetData.StoreSet(set);

@@ -23,10 +23,10 @@ public class LocalizationTests
     [Fact]
     public void ParameterShowsAtOnceOrAtNextLocalization()
     {
-        Text text = Greeting(out LocalizationParamsManager p);
-        p.SetParameterValue("NAME", "Ann");
+        Text text = Greeting(out LocalizationParamsManager paramsManager);
+        paramsManager.SetParameterValue("NAME", "Ann");
         Assert.StartsWith("Hello Ann,", text.text);
-        p.SetParameterValue("NAME", "Bob", false);
+        paramsManager.SetParameterValue("NAME", "Bob", false);
         Assert.StartsWith("Hello Ann,", text.text);
         LocalizationManager.LocalizeAll();
         Assert.StartsWith("Hello Bob,", text.text);
@@ -53,7 +53,7 @@ public class LocalizationTests
         var go = new GameObject("Dropdown");
         Dropdown dropdown = go.AddComponent<Dropdown>();
         go.AddComponent<LocalizeDropdown>()._Terms.AddRange(new[] { "example.option.3", "example.option.1" });
-        StubEngine.Step(1f / 60);
+        StubEngine.Step(Program.FrameTime);
         Assert.Equal(new[] { "Hard", "Easy" }, dropdown.options.Select(o => o.text));
         LocalizationManager.CurrentLanguage = "Deutsch";
         Assert.Equal(new[] { "Schwer", "Leicht" }, dropdown.options.Select(o => o.text));

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 14 to 17 of the start issue (customize, settings, premium popup, progress), played through the host's commands.
+/// Customize, settings, the premium popup and progress, played through the host's commands.
 /// </summary>
 public class MenuJobTests : HostSession
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
-using T = CustomizationType;
 
 public class PlayerDataTests
 {
@@ -15,7 +14,7 @@ public class PlayerDataTests
         _data = new GameData(_all);
     }
 
-    private CharacterCustomizationItem Item(T pType, int pId)
+    private CharacterCustomizationItem Item(CustomizationType pType, int pId)
     {
         return _data.AssetsData.GetItem(pType, pId);
     }
@@ -24,7 +23,7 @@ public class PlayerDataTests
     public void ANewGameDataReadsBackWhatTheFirstWrote()
     {
         AssetsData assets = _data.AssetsData;
-        CharacterCustomizationItem helmet = Item(T.Helmet, 2), mouth = Item(T.Mouth, 3), nose = Item(T.Nose, 1);
+        CharacterCustomizationItem helmet = Item(CustomizationType.Helmet, 2), mouth = Item(CustomizationType.Mouth, 3), nose = Item(CustomizationType.Nose, 1);
         assets.UnlockItem(helmet);
         assets.UnlockMouth(3);
         assets.SetCurrentLootBoxes(new List<CharacterCustomizationItem> { nose, helmet });
@@ -40,7 +39,7 @@ public class PlayerDataTests
         _data.SetData.SetActiveSet(1);
         set.SetItem(mouth);
         _data.SetData.SaveActiveSet();
-        _data.GiftData.AddGiftToQueue(T.Nose, 1);
+        _data.GiftData.AddGiftToQueue(CustomizationType.Nose, 1);
         _data.LevelData.SetMaxLevel(9);
         _data.LevelData.SetFirstTutorialComplete();
         _data.LevelData.StartFromBeginning = true;
@@ -57,7 +56,7 @@ public class PlayerDataTests
         Assert.Equal(new[] { 7, 4, 6 }, new[] { second.AssetsData.GetCoins(), second.AssetsData.GetGoldbarAmount(), second.AssetsData.GetGoldLevel() });
         Assert.Equal(2, second.SetData.GetSets().Count);
         CharacterCustomizationSet active = second.SetData.GetActiveSet();
-        Assert.Equal(new[] { helmet, mouth }, new[] { active.GetItem(T.Helmet), active.GetItem(T.Mouth) });
+        Assert.Equal(new[] { helmet, mouth }, new[] { active.GetItem(CustomizationType.Helmet), active.GetItem(CustomizationType.Mouth) });
         Assert.Equal(new[] { nose }, second.GiftData.GetAllUnopenedGifts());
         Assert.Equal(9, second.LevelData.GetMaxCompletedLevel());
         Assert.True(second.LevelData.HasCompletedFirstTutorial());
@@ -82,27 +81,27 @@ public class PlayerDataTests
     public void GiftsParseAreOwnedWhenUnlockedOrQueuedAndPopTheLatest()
     {
         GiftData gifts = _data.GiftData;
-        Assert.Same(Item(T.HelmetAttachment, 2), gifts.ParseGift("helmetATTACHMENT:2"));
+        Assert.Same(Item(CustomizationType.HelmetAttachment, 2), gifts.ParseGift("helmetATTACHMENT:2"));
         Assert.Null(gifts.ParseGift("Hat:2"));
         Assert.Null(gifts.ParseGift("Helmet:9"));
 
-        Assert.False(gifts.OwnGift(Item(T.Eyes, 1)));
-        _data.AssetsData.UnlockItem(Item(T.Eyes, 1));
-        Assert.True(gifts.OwnGift(Item(T.Eyes, 1)));
-        Assert.False(gifts.OwnGift(Item(T.Helmet, 1)));
-        gifts.AddGiftToQueue(T.Helmet, 1);
-        Assert.True(gifts.OwnGift(Item(T.Helmet, 1)));
+        Assert.False(gifts.OwnGift(Item(CustomizationType.Eyes, 1)));
+        _data.AssetsData.UnlockItem(Item(CustomizationType.Eyes, 1));
+        Assert.True(gifts.OwnGift(Item(CustomizationType.Eyes, 1)));
+        Assert.False(gifts.OwnGift(Item(CustomizationType.Helmet, 1)));
+        gifts.AddGiftToQueue(CustomizationType.Helmet, 1);
+        Assert.True(gifts.OwnGift(Item(CustomizationType.Helmet, 1)));
 
-        gifts.AddGiftToQueue(T.Nose, 3);
-        Assert.Same(Item(T.Nose, 3), gifts.PopLatestUnopenedGift());
-        Assert.Same(Item(T.Helmet, 1), gifts.PopLatestUnopenedGift());
+        gifts.AddGiftToQueue(CustomizationType.Nose, 3);
+        Assert.Same(Item(CustomizationType.Nose, 3), gifts.PopLatestUnopenedGift());
+        Assert.Same(Item(CustomizationType.Helmet, 1), gifts.PopLatestUnopenedGift());
     }
 
     [Fact]
     public void LootBoxesAreDueUntilCleared()
     {
         Assert.False(_data.AssetsData.HasDueLootBoxes());
-        _data.AssetsData.SetCurrentLootBoxes(new List<CharacterCustomizationItem> { Item(T.Eyes, 1) });
+        _data.AssetsData.SetCurrentLootBoxes(new List<CharacterCustomizationItem> { Item(CustomizationType.Eyes, 1) });
         Assert.True(_data.AssetsData.HasDueLootBoxes());
         _data.AssetsData.ClearCurrentLootBoxes();
         Assert.False(_data.AssetsData.HasDueLootBoxes());

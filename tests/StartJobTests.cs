@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 1 to 8 of the start issue, played through the host's commands.
+/// Launch, title, server messages, the round, tutorial, levels, powerups and pause, played through the host's commands.
 /// </summary>
 public class StartJobTests : HostSession
 {
@@ -116,13 +116,13 @@ public class StartJobTests : HostSession
         Assert.Equal("MusicGameplay", MasterAudio.CurrentPlaylist);
         Transform row = Object.FindObjectOfType<LevelBuilder>().ActiveRows[0].transform;
         Transform wall = Object.FindObjectOfType<Wall>().transform;
-        float z = row.position.z;
+        float rowZ = row.position.z;
         float wallZ = wall.position.z;
         float speed = Object.FindObjectOfType<GameEngine>().CurrentSpeed.y;
         Do("click SpeedButton");
         Assert.True(Object.FindObjectOfType<GameEngine>().CurrentSpeed.y > speed);
         Do("wait 0.5");
-        Assert.True(row.position.z < z);
+        Assert.True(row.position.z < rowZ);
         Assert.True(wall.position.z < wallZ);
 
         Assert.True(WaitFor("button OutroTutorialContinue"));
