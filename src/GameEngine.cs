@@ -122,7 +122,7 @@ public class GameEngine : MonoBehaviour
     /// </summary>
     void CheckCollisions(float pRadius)
     {
-        Vector3 p = _pukk.transform.position;
+        Vector3 pukkPosition = _pukk.transform.position;
         List<Row> rows = _builder.ActiveRows;
 
         for (int r = 0; r < rows.Count; r++)
@@ -135,9 +135,9 @@ public class GameEngine : MonoBehaviour
                 Block block = blocks[b];
                 if (block.HasCollided) { continue; }
 
-                Vector3 bp = block.transform.position;
-                float dx = p.x - bp.x;
-                float dz = p.z - bp.z;
+                Vector3 blockPosition = block.transform.position;
+                float dx = pukkPosition.x - blockPosition.x;
+                float dz = pukkPosition.z - blockPosition.z;
                 float cx = dx - Mathf.Clamp(dx, -_blockHalfSize, _blockHalfSize);
                 float cz = dz - Mathf.Clamp(dz, -_blockHalfSize, _blockHalfSize);
                 if (cx * cx + cz * cz > pRadius * pRadius) { continue; }

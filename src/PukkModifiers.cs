@@ -31,11 +31,11 @@ public class PukkModifiers
     {
         if (_powerup == null || _powerup.CollisionOverrides == null) { return pType; }
 
-        foreach (CollisionOverride o in _powerup.CollisionOverrides)
+        foreach (CollisionOverride collisionOverride in _powerup.CollisionOverrides)
         {
-            if (o.FromCollision == pType)
+            if (collisionOverride.FromCollision == pType)
             {
-                CollisionType newType = o.ToCollision;
+                CollisionType newType = collisionOverride.ToCollision;
                 if (OnOverrideUsed != null)
                 {
                     OnOverrideUsed.Invoke();

@@ -127,7 +127,7 @@ namespace I2.Loc
             if (OnLocalizeEvent != null) OnLocalizeEvent();
         }
 
-        // Replaces each {[NAME]} with the value from the parameter managers on pRoot, then the
+        // Replaces each {[NAME]} with the value from the parameter managers on root, then the
         // registered ones; names without a value stay as they are.
         public static void ApplyLocalizationParams(ref string translation, GameObject root)
         {
